@@ -84,6 +84,7 @@ public class DataManager : MonoBehaviour {
 
 	void Start () {
 		setInitialGold ();
+		initCloudSaveString ();
 	}
 	
 	public void saveIntValue (string _key, int _val) {

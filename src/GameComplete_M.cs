@@ -34,7 +34,7 @@ public class GameComplete_M : MonoBehaviour {
 	public static int gameCompletedAmount;
 	public void increaseGameCompleteTimes()
 	{
-		int hero = Game.getHeroId ();
+		string hero = Game.getHeroId ();
 		// The hero id is prefixed to the key, so each hero keeps its own count; setStar reads the
 		// same key.
 		string key = hero + DataManager.GAME_COMPLETED_TIMES;
@@ -120,7 +120,7 @@ public class GameComplete_M : MonoBehaviour {
 
 	public void setStar()
 	{
-		int hero = Game.getHeroId ();
+		string hero = Game.getHeroId ();
 		string key = hero + DataManager.GAME_COMPLETED_TIMES;
 
 		int retVal = DataManager.Ins.getIntValue (key);

@@ -43,14 +43,14 @@ public class PauseManager : MonoBehaviour
 		UnityAds_M.Ins.goingToMainMenuActivated = true;
 		
 		//Enviar al menu
-		Game.state = Game.STATE_PAUSE;
+		Game.state = Game.S_PAUSE;
 		MainMenuManager.Ins.fadeToMainMenu();
 	}
 
 	//usada cuando se Pausa el juego
 	public void pauseGame()
 	{
-		Game.state = Game.STATE_PAUSE;
+		Game.state = Game.S_PAUSE;
 
 		MainMenuManager.Ins.setGemLabel();
 		MainMenuManager.Ins.showGems();
@@ -72,7 +72,7 @@ public class PauseManager : MonoBehaviour
 	//Usada Cuando se despauza el juego
 	public void continueGame()
 	{	
-		Game.state = Game.STATE_INGAME;
+		Game.state = Game.S_INGAME;
 		CardsManager.Ins.setCardSpeel( LevelManager.Ins.mValidNodes );
 		
 		SoundFX.Ins.PlayGuiSnd();
@@ -102,7 +102,7 @@ public class PauseManager : MonoBehaviour
 
 	public void gameOver()
 	{
-		Game.state = Game.STATE_PAUSE;
+		Game.state = Game.S_PAUSE;
 		
 		isGamePaused = true;
 		// Freezes time like pauseGame but leaves pauseCanvas hidden and the music volume

@@ -325,7 +325,8 @@ public class ResultScreen : MonoBehaviour {
     //GEM ANIM -----------------------------------------------------------------
 
     public void onInviteClick() {
-        
+        Firebase_M.Ins.SendInvite();
+        giveInviteCoins();
     }
 
     public void giveInviteCoins() {

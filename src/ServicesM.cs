@@ -44,6 +44,7 @@ public class ServicesM : MonoBehaviour
 			if ( _success ) {
 				Debug.Log( "ServicesM - Sign-In Successfully" );
 				OnPlayerConnected();
+				GooglePlay.Ins.LoadData();
 			} else {
 				Debug.Log( "ServicesM - Sign-In Failed with error " + _error );
 				// A failed sign-in sets the toggle off and disables both leaderboard buttons.

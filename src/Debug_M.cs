@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Debug_M
+{
+	public static void Log(string _msg)
+	{
+		Debug.Log(_msg);
+	}
+}

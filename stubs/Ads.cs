@@ -1,0 +1,107 @@
+// Stand-in for the Unity Ads SDK (UnityEngine.Advertisements) and the Google Mobile Ads SDK
+// (GoogleMobileAds.Api): a plain stand-in, not rebuilt. A rewarded video is ready at once and
+// reports Finished; an interstitial loads at once and closes as soon as it has been shown.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Finished, Skipped, Failed }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback { get; set; }
+    }
+
+    public static class Advertisement
+    {
+        /// <summary>Rewarded videos shown since launch (for tests).</summary>
+        public static int RewardedVideosShown;
+
+        public static bool isInitialized => true;
+
+        public static bool IsReady(string placementId) => true;
+
+        /// <summary>Plays the video at once and reports Finished synchronously.</summary>
+        public static void Show(string placementId, ShowOptions options)
+        {
+            RewardedVideosShown++;
+            Debug.Log($"[Ads] Show {placementId} -> {ShowResult.Finished}");
+            options?.resultCallback?.Invoke(ShowResult.Finished);
+        }
+    }
+}
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static void Initialize(string appId) => UnityEngine.Debug.Log($"[Ads] MobileAds initialised with app id {appId}");
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class InterstitialAd
+    {
+        /// <summary>Interstitials shown since launch (for tests).</summary>
+        public static int InterstitialsShown;
+
+        readonly string adUnitId;
+        bool loaded, destroyed;
+
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
+
+        public void LoadAd(AdRequest request)
+        {
+            if (destroyed || request == null)
+            {
+                string why = destroyed ? "ad was destroyed" : "no request";
+                UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} load failed: {why}");
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = why });
+                return;
+            }
+            loaded = true;
+            UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} loaded");
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public bool IsLoaded() => loaded;
+
+        /// <summary>Opens and closes at once; the ad is used up before the close handlers run, so they may load the next one.</summary>
+        public void Show()
+        {
+            if (!loaded)
+            {
+                UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} not loaded, nothing shown");
+                return;
+            }
+            loaded = false;
+            InterstitialsShown++;
+            UnityEngine.Debug.Log("[Ads] Interstitial shown");
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
+            destroyed = true;
+            UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} destroyed");
+        }
+    }
+}

@@ -1,0 +1,190 @@
+// Stand-in for Unity's data and I/O helpers: PlayerPrefs (persisted as one JSON file), Debug (console
+// logging), JsonUtility (System.Text.Json over public fields), Resources/TextAsset (files under
+// <Application.dataPath>/Resources) and WWW (local file reads only).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        sealed class Store
+        {
+            public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
+            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
+            public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
+        }
+
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions
+        {
+            WriteIndented = true,
+            NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals
+        };
+        static string filePath;
+        static Store store;
+
+        // Stand-in: where the store lives (null = memory only). Changing it reloads lazily from the new file.
+        public static string FilePath
+        {
+            get { return filePath; }
+            set { filePath = value; store = null; }
+        }
+
+        internal static void DropCache() { store = null; }
+
+        static Store Data
+        {
+            get
+            {
+                if (store != null) return store;
+                store = new Store();
+                if (filePath != null && File.Exists(filePath))
+                {
+                    try { store = JsonSerializer.Deserialize<Store>(File.ReadAllText(filePath), options) ?? new Store(); }
+                    catch (Exception e) { Debug.LogError("PlayerPrefs: cannot read " + filePath + ": " + e.Message); store = new Store(); }
+                }
+                return store;
+            }
+        }
+
+        static void Changed()
+        {
+            if (filePath == null) return;
+            string dir = Path.GetDirectoryName(Path.GetFullPath(filePath));
+            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
+            string tmp = filePath + ".tmp";
+            File.WriteAllText(tmp, JsonSerializer.Serialize(store, options));
+            File.Move(tmp, filePath, true);
+        }
+
+        static void RemoveEverywhere(Store s, string key) { s.ints.Remove(key); s.floats.Remove(key); s.strings.Remove(key); }
+
+        public static int GetInt(string key, int defaultValue = 0) { return Data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
+
+        public static void SetInt(string key, int value) { Store s = Data; RemoveEverywhere(s, key); s.ints[key] = value; Changed(); }
+        public static void SetFloat(string key, float value) { Store s = Data; RemoveEverywhere(s, key); s.floats[key] = value; Changed(); }
+        public static void SetString(string key, string value) { Store s = Data; RemoveEverywhere(s, key); s.strings[key] = value ?? ""; Changed(); }
+
+        public static bool HasKey(string key) { Store s = Data; return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key); }
+        public static void DeleteKey(string key) { RemoveEverywhere(Data, key); Changed(); }
+        public static void DeleteAll() { store = new Store(); Changed(); }
+        public static void Save() { Store s = Data; Changed(); }
+    }
+
+    public static class Debug
+    {
+        static string Text(object message) { return message == null ? "Null" : message.ToString(); }
+
+        public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
+        public static void Log(object message, Object context) { Log(message); }
+        public static void LogWarning(object message) { Console.Out.WriteLine("[Warning] " + Text(message)); }
+        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogError(object message) { Console.Out.WriteLine("[Error] " + Text(message)); }
+        public static void LogError(object message, Object context) { LogError(message); }
+        public static void LogException(Exception exception) { Console.Out.WriteLine("Exception: " + exception); }
+        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
+        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+    }
+
+    public static class JsonUtility
+    {
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions
+        {
+            IncludeFields = true,
+            AllowTrailingCommas = true,
+            ReadCommentHandling = JsonCommentHandling.Skip,
+            NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals
+        };
+        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
+
+        public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
+        public static object FromJson(string json, Type type) { return JsonSerializer.Deserialize(json, type, options); }
+        public static string ToJson(object obj) { return ToJson(obj, false); }
+        public static string ToJson(object obj, bool prettyPrint)
+        {
+            if (obj == null) return "";
+            return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        readonly byte[] data;
+        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
+        internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
+        public byte[] bytes { get { return data; } }
+        public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
+        public override string ToString() { return text; }
+    }
+
+    public static class Resources
+    {
+        static readonly string[] extensions = { ".csv", ".txt", ".json", ".bytes" };
+
+        // Loads <Application.dataPath>/Resources/<path> as a TextAsset (the only asset kind stood in for here).
+        public static Object Load(string path) { return Load<TextAsset>(path); }
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            return systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) ? Load<TextAsset>(path) : null;
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            if (!typeof(T).IsAssignableFrom(typeof(TextAsset))) return null;
+            string basePath = Path.Combine(Application.dataPath, "Resources", path);
+            foreach (string ext in extensions)
+            {
+                string file = basePath + ext;
+                if (File.Exists(file)) return (T)(Object)new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
+            }
+            return null;
+        }
+    }
+
+    // Only local reads: "jar:file://<dir>!/assets/<file>" (the unpacked package), "file://<path>" or a plain path.
+    public class WWW : IDisposable
+    {
+        public string url { get; }
+        public bool isDone { get; private set; }
+        public string error { get; private set; }
+        public byte[] bytes { get; private set; } = new byte[0];
+        public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
+        public float progress { get { return isDone ? 1f : 0f; } }
+
+        public WWW(string url)
+        {
+            this.url = url;
+            string path = ToPath(url);
+            try
+            {
+                if (path == null) error = "Unsupported URL (no network in this stand-in): " + url;
+                else if (!File.Exists(path)) error = "File not found: " + path;
+                else bytes = File.ReadAllBytes(path);
+            }
+            catch (Exception e) { error = e.Message; }
+            isDone = true;
+        }
+
+        static string ToPath(string url)
+        {
+            if (url.StartsWith("jar:file://", StringComparison.Ordinal))
+            {
+                string rest = url.Substring("jar:file://".Length);
+                int bang = rest.IndexOf('!');
+                return bang < 0 ? rest : rest.Substring(0, bang) + rest.Substring(bang + 1);
+            }
+            if (url.StartsWith("file://", StringComparison.Ordinal)) return url.Substring("file://".Length);
+            if (url.Contains("://")) return null;
+            return url;
+        }
+
+        public void Dispose() { }
+    }
+}
