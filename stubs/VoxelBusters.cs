@@ -207,6 +207,8 @@ namespace VoxelBusters.NativePlugins
         /// <summary>Prints what would be shared and closes the view at once.</summary>
         public void ShowView(IShareView composer, Action<eShareResult> onFinish)
         {
+            // The share view takes the player out of the app, which pauses; closing it resumes the app.
+            Player.ApplicationPause(true);
             if (composer is ShareComposer c)
             {
                 string image = c.Image == null ? "no image" : $"image {c.Image.width}x{c.Image.height}";
@@ -215,6 +217,7 @@ namespace VoxelBusters.NativePlugins
             else
                 UnityEngine.Debug.Log("[Share] nothing to share");
             onFinish?.Invoke(eShareResult.CLOSED);
+            Player.ApplicationPause(false);
         }
     }
 
