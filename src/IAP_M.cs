@@ -270,6 +270,7 @@ public class IAP_M : MonoBehaviour, IStoreListener
 
 	public void goldAnimCompleted()
 	{
+		LootManager.Ins.isIncrementingGold = false;
 		DataManager.Ins.saveGems(goldToGive);
 	}
 
