@@ -47,9 +47,11 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        // A behaviour enabled during the pass gets the message from the next frame on, as Unity adds
+        // it to its update lists then.
         static void RunMessage(string message)
         {
-            foreach (Behaviour b in Engine.SnapshotBehaviours())
+            foreach (Behaviour b in Engine.SnapshotBehaviours().FindAll(b => b.isOn))
                 if (b is MonoBehaviour mb && mb.isOn && mb.started && !mb.destroyed)
                     Engine.SendLifecycle(mb, message);
         }
