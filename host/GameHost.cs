@@ -312,6 +312,8 @@ public class GameHost
 	{
 		LocalizationLabels labels = LocalizationLabels.Ins;
 		yield return "labels: " + labels.howToPlay.text + " | " + labels.story.text + " | " + labels.score.text + " | " + labels.continueTitle.text + " | " + labels.loading.text;
+		string images = string.Join(", ", new[] { labels.logoImg, labels.dangerImg, labels.defendImg }.Where(i => i.overrideSprite).Select(i => i.overrideSprite.name));
+		yield return "fonts: " + (labels.howToPlay.font ? labels.howToPlay.font.name : "-") + " / " + (labels.diffLabel.font ? labels.diffLabel.font.name : "-") + (images != "" ? "  images: " + images : "");
 
 		if (_open.Contains("stage popup")) yield return "stage popup: " + LevelProgression.Ins.levelTitle.text + "  marks: " + LevelProgression.Ins.enImgList_mark.Count(m => m.enabled);
 		if (_open.Contains("continue")) yield return "continue: cost " + Continue.Ins.coinsText.text + "  video: " + (Continue.Ins.usedVideoReviveImg.activeSelf ? "used" : "available");

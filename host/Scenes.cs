@@ -180,6 +180,30 @@ public static class Scenes
 		{
 			label.gameObject.SetActive(false);
 		}
+
+		// The language swaps the fonts of the labels, the difficulty label, the logo and the danger
+		// and defence images shown in a run.
+		LocalizationLabels labels = UnityEngine.Object.FindObjectOfType<LocalizationLabels>();
+		labels.labelListA = new List<TextMeshProUGUI> { labels.howToPlay, labels.story, labels.moreGames, labels.translationsTitle, labels.score, labels.best, labels.share, labels.receive };
+		labels.labelListB = new List<TextMeshProUGUI> { labels.continueTitle, labels.watchAdToCoins, labels.restoreP, labels.goldSetNotif, labels.loading };
+		labels.diffLabel = selection.difficultyLabel;
+		labels.logoImg = menu.logoRenderer;
+		labels.dangerImg = ux.dangerLabel;
+		labels.defendImg = defence.defenceLabel;
+
+		// The back key closes the menu it sits on, after MainMenuManager has seen the menu open.
+		AddBackKey(UnityEngine.Object.FindObjectOfType<PauseManager>().pauseCanvas, BackKey.menusEnum.Pause);
+		AddBackKey(settings.settingsMenu, BackKey.menusEnum.SettingsMenu);
+		AddBackKey(UnityEngine.Object.FindObjectOfType<About>().aboutMenu, BackKey.menusEnum.AboutMenu);
+		AddBackKey(UnityEngine.Object.FindObjectOfType<UnlockablesManager>().unlockablesMenu, BackKey.menusEnum.Unlockables);
+		AddBackKey(UnityEngine.Object.FindObjectOfType<Continue>().continueMenu, BackKey.menusEnum.Continue);
+		AddBackKey(UnityEngine.Object.FindObjectOfType<WatchAdForCoins>().chestMenu, BackKey.menusEnum.WatchAd);
+		AddBackKey(iap.iapMenu, BackKey.menusEnum.IapPopup);
+	}
+
+	static void AddBackKey(GameObject _menu, BackKey.menusEnum _menus)
+	{
+		Obj("BackKey", _menu.transform).AddComponent<BackKey>().menus = _menus;
 	}
 
 	static void BuildRing(Transform _parent)
@@ -274,7 +298,8 @@ public static class Scenes
 		staffs.cChar_ssStaff = id + "_SSStaff";
 		staffs.cChar_powerStaff = id + "_PowerStaff";
 
-		GameObject grave = Obj("Grave", go.transform, false);
+		// The grave stays when the hero is hidden.
+		GameObject grave = Obj(id + "Grave", null, false, go.transform.position);
 		grave.AddComponent<SpriteRenderer>();
 		grave.AddComponent<Animator>().AddClip("Grave", 1f, false, (1f, "callResult"));
 		grave.AddComponent<Grave>();
@@ -415,6 +440,21 @@ public static class Scenes
 		Bind("GooglePlay.showLeaders", UnityEngine.Object.FindObjectOfType<ServicesM>().leadersBtn);
 		Bind("UnlockablesManager.onBuyClick", UnityEngine.Object.FindObjectOfType<BuyButton>().buyBttn);
 		Bind("SpellBaseJump.onBannerClick", null);
+
+		// Buttons that are pressed only while their run, menu or hero shows them.
+		PauseManager pause = UnityEngine.Object.FindObjectOfType<PauseManager>();
+		StoryManager story = UnityEngine.Object.FindObjectOfType<StoryManager>();
+		MainMenuManager menu = UnityEngine.Object.FindObjectOfType<MainMenuManager>();
+		Buttons["PauseManager.pauseGame"] = menu.ingameItems.Find(i => i.name == "PauseButton").AddComponent<Button>();
+		Buttons["PauseManager.continueGame"] = Obj("ContinueBttn", pause.pauseCanvas.transform).AddComponent<Button>();
+		Buttons["PauseManager.onExitClick"] = Obj("ExitBttn", pause.pauseCanvas.transform).AddComponent<Button>();
+		Buttons["StoryManager.onNextClick"] = Obj("NextBttn", story.storyMenu.transform).AddComponent<Button>();
+		Buttons["StoryManager.skipStory"] = Obj("SkipBttn", story.storyMenu.transform).AddComponent<Button>();
+		Buttons["SettingsGame.hideSettings"] = Obj("CloseBttn", UnityEngine.Object.FindObjectOfType<SettingsGame>().settingsMenu.transform).AddComponent<Button>();
+		Buttons["CharacterSelection.unlockCharacter"] = selection.unlockBttn.AddComponent<Button>();
+		Buttons["MainMenuManager.onUnlockNotifAcept"] = Obj("AcceptBttn", menu.unlockNotif.transform).AddComponent<Button>();
+		Buttons["MainMenuManager.onUnlockNotifClose"] = Obj("CloseBttn", menu.unlockNotif.transform).AddComponent<Button>();
+		Buttons["MainMenuManager.onGoldTransNotifClose"] = Obj("CloseBttn", menu.goldTransformMenu.transform).AddComponent<Button>();
 	}
 
 	static void Bind(string _method, CustomButton _button)
