@@ -20,6 +20,10 @@ public abstract class GameTest : IDisposable
 	protected readonly string saveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	protected GameHost host;
 	protected StringWriter output = new StringWriter();
+	/// <summary>
+	/// The device's language for the next launch.
+	/// </summary>
+	protected string deviceCulture = "en-US";
 	readonly TextWriter console = Console.Out;
 
 	static List<(FieldInfo, object)> Snapshot()
@@ -42,7 +46,7 @@ public abstract class GameTest : IDisposable
 			field.SetValue(null, value);
 		}
 		Player.Errors.Clear();
-		CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+		CultureInfo.CurrentUICulture = new CultureInfo(deviceCulture);
 		Console.SetOut(output);
 
 		Directory.CreateDirectory(saveDir);
