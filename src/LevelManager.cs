@@ -334,6 +334,10 @@ public class LevelManager : MonoBehaviour {
 		enemyCount = 0;
 		blockDrawArea = true;
 		RingMngr.Ins.playVictoryState();
+		// Past the last stage the hero's grave leads to the ending story.
+		if(Game.c_Level == Game.MAX_LEVEL){
+			StoryManager.Ins.showStoryLevel6 = true;
+		}
 		Analytics_M.Ins.reportStageClear();
 		GooglePlay.Ins.unlockLevelClearAchievement();
 		Invoke("nextLevel", 1.5f);
