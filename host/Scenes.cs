@@ -109,10 +109,12 @@ public static class Scenes
 
 		Add<Continue>(managers);
 		ResultScreen result = Add<ResultScreen>(managers);
-		GameObject chest = Obj("Chest", result.transform, false);
+		// The chest sits on the result screen and leaves with it.
+		result.resultMenu = Obj("ResultMenu", result.transform, false);
+		GameObject chest = Obj("Chest", result.resultMenu.transform, false);
 		chest.AddComponent<SpriteRenderer>();
 		Animator chestAnim = chest.AddComponent<Animator>();
-		chestAnim.AddClip("ChestEntrance", 0.5f, false);
+		chestAnim.AddClip("ChestEntrance", 0.5f, false, (0.5f, "showShine"));
 		chestAnim.AddClip("Open", 0.5f, false, (0.5f, "openComplete"));
 		chestAnim.AddClip("Exit", 0.3f, false);
 		chest.AddComponent<ChestButton>();
@@ -274,7 +276,8 @@ public static class Scenes
 		staffs.cChar_ssStaff = id + "_SSStaff";
 		staffs.cChar_powerStaff = id + "_PowerStaff";
 
-		GameObject grave = Obj("Grave", go.transform, false);
+		// The grave stands in the hero's place: showGrave hides the hero, so it is not the hero's child.
+		GameObject grave = Obj("Grave", null, false, go.transform.position);
 		grave.AddComponent<SpriteRenderer>();
 		grave.AddComponent<Animator>().AddClip("Grave", 1f, false, (1f, "callResult"));
 		grave.AddComponent<Grave>();
