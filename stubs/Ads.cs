@@ -1,7 +1,8 @@
 // Stand-in for the Unity Ads SDK (UnityEngine.Advertisements) and the Google Mobile Ads SDK
 // (GoogleMobileAds.Api): a plain stand-in, not rebuilt. A rewarded video is ready at once and
-// reports Finished; an interstitial loads at once and closes as soon as it has been shown.
+// reports Finished; an interstitial loads on the next frame and closes as soon as it has been shown.
 using System;
+using DG.Tweening;
 
 namespace UnityEngine.Advertisements
 {
@@ -75,9 +76,14 @@ namespace GoogleMobileAds.Api
                 OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = why });
                 return;
             }
-            loaded = true;
-            UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} loaded");
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            // The SDK loads in the background: the ad is ready, and OnAdLoaded raised, on a later frame.
+            DOTween.To(() => 0f, x => { }, 1f, 0f).SetUpdate(true).OnComplete(() =>
+            {
+                if (destroyed || loaded) return;
+                loaded = true;
+                UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} loaded");
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            });
         }
 
         public bool IsLoaded() => loaded;
