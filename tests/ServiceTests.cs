@@ -253,6 +253,19 @@ public class ServiceTests : ServiceTest
 	}
 
 	[Fact]
+	public void LeavingARunFromThePauseCountsTowardsTheInterstitial()
+	{
+		Launch((DataManager.INTERSTITIALS_TO_COUNTER, GeneralData.INTER_APPEAR_RATE_MAX - 1));
+		StartRun();
+		Do("click PauseManager.pauseGame", "click PauseManager.onExitClick", "answer Yes", "wait 3");
+		Assert.False(Game.isIngame());
+		Assert.False(UnityAds_M.Ins.goingToMainMenuActivated);
+		Assert.Equal(1, InterstitialAd.InterstitialsShown);
+		Assert.Equal(0, PlayerPrefs.GetInt(DataManager.INTERSTITIALS_TO_COUNTER));
+		NoErrors();
+	}
+
+	[Fact]
 	public void TheInterstitialCounterShowsAtTheRateAndAVideoTakesItsPlaceAfterSeveral()
 	{
 		Launch();
