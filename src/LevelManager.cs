@@ -164,6 +164,8 @@ public class LevelManager : MonoBehaviour {
 	/// </summary>
 	public void setUpLevel(){
 		gameStarted = true;
+		// A retry after the game was completed is back on level 1: its monsters, not the last stage's.
+		EnemyPool.Ins.setPoolByLevel();
 		setUpSpellData();
 		enemyCount = GeneralData.MONSTERS_TO_KILL;
 		LevelProgression.Ins.reset();
@@ -340,6 +342,9 @@ public class LevelManager : MonoBehaviour {
 	}
 
 	public void nextLevel(){
+		// The fallen boss leaves the field, so the card flip of the level change draws no spell for it.
+		currentEnemy.reset();
+		currentEnemy.gameObject.SetActive(false);
 		BackgroundMngr.Ins.nextLevel();
 	}
 

@@ -28,4 +28,51 @@ public class RunTests : GameTest
 		Assert.True(WaitUntil(() => LevelManager.Ins.currentEnemy != first && RoundOpen(), 5f), "no next monster");
 		NoErrors();
 	}
+	[Fact]
+	public void AWrongTraceErrsAndTheTimeOutCostsAHeartUntilTheContinuePopup()
+	{
+		Launch();
+		GeneralData.TAP_TO_REVIVE_APPEAR_RATE = 0;
+		StartRun();
+		Character enemy = LevelManager.Ins.currentEnemy;
+		Hero hero = LevelManager.Ins.CurrentHero;
+		int[] wrong = (int[])LevelManager.Ins.mValidNodes.Clone();
+		System.Array.Reverse(wrong);
+
+		Do("draw " + string.Join(" ", wrong));
+		Assert.Contains("Spell error: " + string.Join(",", wrong), output.ToString());
+		Assert.False(LevelManager.Ins.isHeroAttacking);
+		Assert.DoesNotContain(BaseManager.Ins.getSpellDotList(), d => d.activeSelf);
+		Do("wait 0.25");
+		Assert.All(BaseManager.Ins.getSpellDotList(), d => Assert.True(d.activeSelf));
+		Assert.Equal(enemy.totalLife, enemy.life);
+
+		int life = hero.life;
+		Assert.True(WaitUntil(() => hero.life < life, 8f), "the time out cost no heart");
+		Assert.Equal(life - 1, hero.life);
+		Assert.False(LevelManager.Ins.heartList[life - 1].activeSelf);
+		Assert.True(LevelManager.Ins.heartList[0].activeSelf);
+		Assert.True(RoundOpen());
+		Assert.True(LevelManager.Ins.timeToShow > LevelManager.Ins.timeResult - 100, "the new round has no fresh timer");
+
+		Assert.True(WaitUntil(() => Continue.Ins.continueMenu.activeSelf, 20f), "no continue popup");
+		Assert.Equal(0, hero.life);
+		Assert.Equal(enemy.totalLife, enemy.life);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ALonePointOrATraceAfterTheTimeRanOutIsNoSpellAndNoError()
+	{
+		Launch();
+		StartRun();
+		Character enemy = LevelManager.Ins.currentEnemy;
+		Do("draw " + LevelManager.Ins.mValidNodes[0]);
+		Assert.True(WaitUntil(() => LevelManager.Ins.isEnemyAttacking, 6f));
+		Do("draw " + string.Join(" ", LevelManager.Ins.mValidNodes), "wait 0.3");
+		Assert.DoesNotContain("Spell error", output.ToString());
+		Assert.Equal(enemy.totalLife, enemy.life);
+		Assert.False(LevelManager.Ins.isHeroAttacking);
+		NoErrors();
+	}
 }
