@@ -232,6 +232,8 @@ public class LevelManager : MonoBehaviour {
 			}
 			Defence_M.Ins.onDefenceFail();
 			Defence_M.Ins.blockDefenceCardFlip = false;
+			// The card was wiped while defending: the spell of the next round is shown again.
+			CardsManager.Ins.setCardSpeel(mValidNodes);
 		}
 
 		isEnemyAttacking = true;
