@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// Job 6: the stages, from the boss through the upgrades to the next base, and the game complete;
-/// job 7: the defence in a boss fight and the tap-to-revive bar.
+/// job 7: the defence in a boss fight and the tap-to-revive bar; job 8: the soul strike.
 /// </summary>
 public class StageTests : GameTest
 {
@@ -176,6 +176,63 @@ public class StageTests : GameTest
 			Assert.True(hero.grave.activeSelf);
 			Assert.False(Defence_M.Ins.tapButton.activeSelf);
 		}
+		NoErrors();
+	}
+	/// <summary>
+	/// Traces until the soul strike starts; its start time.
+	/// </summary>
+	float FillTheMeter()
+	{
+		for (int i = 0; i < 12 && !SSManager.Ins.isActive(); i++)
+		{
+			Assert.True(WaitUntil(RoundOpen), "no round to trace in");
+			TraceSpell();
+			WaitUntil(() => SSManager.Ins.isActive() || !LevelManager.Ins.isHeroAttacking, 3f);
+		}
+		Assert.True(SSManager.Ins.isActive(), "the meter never filled");
+		return Time.time;
+	}
+
+	[Fact]
+	public void AFullMeterGivesTheSoulStrikeWhereAnyLineStrikesUntilItDrains()
+	{
+		Launch();
+		StartRun();
+		float start = FillTheMeter();
+		Card card = CardsManager.Ins.cCard;
+		Assert.True(UxManager.Ins.ssLabel.gameObject.activeSelf);
+		Assert.Equal(Animator.StringToHash("Base Layer.SS"), LevelManager.Ins.CurrentHero.mAnimator.GetCurrentAnimatorStateInfo(0).fullPathHash);
+		Assert.Equal(card.ssCardSprite, card.GetComponent<SpriteRenderer>().sprite);
+
+		Character enemy = LevelManager.Ins.currentEnemy;
+		for (int i = 0; i < 10 && !enemy.getDeadStatus(); i++)
+		{
+			Assert.True(WaitUntil(RoundOpen, 2f), "no round in the soul strike");
+			Assert.Equal(0, card.lineR.positionCount);
+			Do("draw 1 2");
+			WaitUntil(() => !LevelManager.Ins.isHeroAttacking || enemy.getDeadStatus(), 2f);
+		}
+		Assert.True(enemy.getDeadStatus(), "lines did not kill");
+		Assert.True(WaitUntil(() => LevelManager.Ins.currentEnemy.isGoingToPos && !LevelManager.Ins.currentEnemy.getDeadStatus(), 2f));
+		float walk = Time.time;
+		Assert.True(WaitUntil(() => !LevelManager.Ins.currentEnemy.isGoingToPos, 1f));
+		Assert.InRange(Time.time - walk, 0.3f, 0.5f);
+
+		Assert.True(WaitUntil(() => !SSManager.Ins.isActive(), 6f), "the soul strike never drained");
+		Assert.InRange(Time.time - start, 4.9f, 5.1f);
+		Assert.True(WaitUntil(() => RoundOpen() && card.lineR.positionCount > 0, 2f), "no normal spell after the soul strike");
+		Assert.Equal(card.cardSprite, card.GetComponent<SpriteRenderer>().sprite);
+		NoErrors();
+	}
+	[Fact]
+	public void TheSoulStrikeUpgradeAndStaffEachAddASecond()
+	{
+		Launch((Game.getHeroId(1) + "Current Staff", Game.STAFF_SS_VAL));
+		StartRun();
+		UpgradesMngr.Ins.PASIVE_SS_TIME = true;
+		float start = FillTheMeter();
+		Assert.True(WaitUntil(() => !SSManager.Ins.isActive(), 9f), "the soul strike never drained");
+		Assert.InRange(Time.time - start, 6.9f, 7.1f);
 		NoErrors();
 	}
 }
