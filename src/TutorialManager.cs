@@ -96,6 +96,8 @@ public class TutorialManager : MonoBehaviour
 
         DataManager.Ins.saveIntValue(DataManager.KEY_GES_TUTO_VIEWED, 0);
         DataManager.Ins.saveIntValue(DataManager.KEY_SS_TUTO_VIEWED, 0);
+        // The stage popup is skipped, so the stage's monsters are drawn here.
+        EnemyPool.Ins.generateEnemies();
 
 
         if (CharacterSelection.Ins.getIterVal() != 0)

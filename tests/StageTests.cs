@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// Job 6: the stages, from the boss through the upgrades to the next base, and the game complete;
-/// job 7: the defence in a boss fight and the tap-to-revive bar; job 8: the soul strike.
+/// job 7: the defence in a boss fight and the tap-to-revive bar; job 8: the soul strike; job 13:
+/// the tutorials of how to play.
 /// </summary>
 public class StageTests : GameTest
 {
@@ -233,6 +234,56 @@ public class StageTests : GameTest
 		float start = FillTheMeter();
 		Assert.True(WaitUntil(() => !SSManager.Ins.isActive(), 9f), "the soul strike never drained");
 		Assert.InRange(Time.time - start, 6.9f, 7.1f);
+		NoErrors();
+	}
+	[Fact]
+	public void HowToPlayShowsTheGestureSoulStrikeAndDefenceTutorialsOnStage1()
+	{
+		Launch((DataManager.KEY_TUTO_ACTIVE, 0));
+		Do("click About.showAbout", "click TutorialManager.onHowToPlayClick");
+		Assert.True(WaitUntil(() => TutorialManager.Ins.tutoriaObj.activeSelf && !LevelManager.Ins.blockDrawArea, 8f), "no gesture tutorial");
+		Assert.Equal(new[] { 1, 4, 2 }, LevelManager.Ins.mValidNodes);
+		Hero hero = LevelManager.Ins.CurrentHero;
+		int life = hero.life;
+		Do("wait 8");
+		Assert.Equal(life, hero.life);
+		Do("draw 1 4 2", "wait 0.3");
+		Assert.False(TutorialManager.Ins.tutoriaObj.activeSelf);
+		Assert.True(LevelManager.Ins.currentEnemy.life < LevelManager.Ins.currentEnemy.totalLife);
+		Assert.Equal(1, PlayerPrefs.GetInt(DataManager.KEY_GES_TUTO_VIEWED));
+
+		FillTheMeter();
+		Assert.True(TutorialManager.Ins.SsTutoState && TutorialManager.Ins.tutoriaObj.activeSelf, "no soul strike tutorial");
+		Assert.True(WaitUntil(RoundOpen, 2f));
+		Do("draw 1 2", "wait 0.3");
+		Assert.False(TutorialManager.Ins.tutoriaObj.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt(DataManager.KEY_SS_TUTO_VIEWED));
+		Assert.True(WaitUntil(() => !SSManager.Ins.isActive(), 6f));
+
+		Assert.True(WaitUntil(RoundOpen, 3f));
+		LevelManager.Ins.enemyCount = 1;
+		KillEnemy();
+		Assert.True(WaitUntil(() => BossManager.Ins.isBossActive && RoundOpen(), 10f), "the boss never came");
+		TestConfig.Ins.alwaysDefend = true;
+		TraceSpell();
+		Assert.True(WaitUntil(() => Defence_M.Ins.tapButton.activeSelf, 4f), "no defence event");
+		Assert.True(Defence_M.Ins.tapHand.gameObject.activeSelf);
+		Do("wait 6");
+		Assert.True(Defence_M.Ins.tapButton.activeSelf, "the defence tutorial ran out of time");
+		FillTheTapBar();
+		Assert.True(WaitUntil(() => !Defence_M.Ins.isDefending, 1f));
+		Assert.Equal(1, PlayerPrefs.GetInt(DataManager.KEY_DEFENCE_TUTO_VIEWED));
+		NoErrors();
+	}
+	[Fact]
+	public void HowToPlayWithAnotherHeroChosenTakesTheWitchAfterTheFade()
+	{
+		Launch((DataManager.KEY_TUTO_ACTIVE, 0));
+		Do("click CharacterSelection.nextChar", "wait 1", "click About.showAbout", "click TutorialManager.onHowToPlayClick");
+		Assert.Equal(1, Game.c_Hero);
+		Assert.True(WaitUntil(() => TutorialManager.Ins.tutoriaObj.activeSelf && !LevelManager.Ins.blockDrawArea, 8f), "no gesture tutorial");
+		Assert.Equal(Game.getHeroId(1), LevelManager.Ins.CurrentHero.name);
+		Assert.False(About.Ins.howToPlayLaunched);
 		NoErrors();
 	}
 }
