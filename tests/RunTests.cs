@@ -62,17 +62,21 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void ALonePointOrATraceAfterTheTimeRanOutIsNoSpellAndNoError()
+	public void ALonePointOrALateTraceIsNoSpellAndAPointPassedAgainCountsOnce()
 	{
 		Launch();
 		StartRun();
 		Character enemy = LevelManager.Ins.currentEnemy;
-		Do("draw " + LevelManager.Ins.mValidNodes[0]);
+		int[] spell = LevelManager.Ins.mValidNodes;
+		Do("draw " + spell[0]);
 		Assert.True(WaitUntil(() => LevelManager.Ins.isEnemyAttacking, 6f));
-		Do("draw " + string.Join(" ", LevelManager.Ins.mValidNodes), "wait 0.3");
+		Do("draw " + string.Join(" ", spell), "wait 0.3");
 		Assert.DoesNotContain("Spell error", output.ToString());
 		Assert.Equal(enemy.totalLife, enemy.life);
-		Assert.False(LevelManager.Ins.isHeroAttacking);
+
+		Assert.True(WaitUntil(RoundOpen, 3f));
+		Do("draw " + spell[0] + " " + spell[1] + " " + spell[0] + " " + string.Join(" ", spell[2..]));
+		Assert.True(WaitUntil(() => enemy.life < enemy.totalLife, 2f), "the trace did not strike");
 		NoErrors();
 	}
 }

@@ -19,6 +19,9 @@ public class StageTests : GameTest
 			KillEnemy();
 		}
 		Assert.True(WaitUntil(() => BossManager.Ins.isBossActive && RoundOpen(), 10f), "the boss never came");
+		Do("click PauseManager.pauseGame");
+		Assert.Contains("marks: " + GeneralData.MONSTERS_TO_KILL, Show());
+		Do("click PauseManager.continueGame");
 		KillEnemy();
 		Assert.True(BossManager.Ins.isBossDefeated);
 	}
@@ -91,10 +94,13 @@ public class StageTests : GameTest
 
 		Assert.True(WaitUntil(() => GameComplete_M.Ins.gameCompleteObj.activeSelf, 5f), "no game complete screen");
 		Assert.Equal(1, PlayerPrefs.GetInt(Game.getHeroId() + DataManager.GAME_COMPLETED_TIMES));
+		int score = LevelManager.Ins.mScore;
 		Do("wait 1", "click GameComplete_M.onSkipClick", "wait 1", "click LevelProgression.onPlayClick");
 		Assert.True(WaitUntil(RoundOpen, 5f), "no run after the game complete");
 		Assert.Equal(1, Game.c_Level);
 		Assert.Contains(LevelManager.Ins.currentEnemy, EnemyPool.Ins.enPool_Base4);
+		Assert.Equal(score, LevelManager.Ins.mScore);
+		Assert.Equal(LevelManager.Ins.heroDataList[0][2] * 80 / 100, LevelManager.Ins.timeResult);
 		Do("click PauseManager.pauseGame", "click PauseManager.onExitClick", "answer Yes", "wait 2");
 		Assert.Contains("star: bronceStar", Show());
 		NoErrors();
