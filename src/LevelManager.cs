@@ -366,6 +366,7 @@ public class LevelManager : MonoBehaviour {
 	public void getPooledEnemy(){
 		enemyCount = GeneralData.MONSTERS_TO_KILL;
 		BossManager.Ins.isBossDefeated = false;
+		Defence_M.Ins.reset();
 		callNextEnemy();
 	}
 

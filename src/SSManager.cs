@@ -70,14 +70,18 @@ public class SSManager : MonoBehaviour {
 			.SetEase(Ease.Linear).OnComplete(deactivateSS);
 	}
 
+	/// <summary>
+	/// Empties the meter; soul strike, if on, ends.
+	/// </summary>
 	public void deactivateSS(){
+		ssCount = 0;
+		ssBar.fillAmount = 0;
+
 		if(!ssActive){
 			return;
 		}
 
 		ssActive = false;
-		ssCount = 0;
-		ssBar.fillAmount = 0;
 
 		LevelManager.Ins.cancelSS();
 		LevelManager.Ins.CurrentHero.deactivateSS();
