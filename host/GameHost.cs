@@ -104,16 +104,16 @@ public class GameHost
 			return;
 		}
 
-		Button button;
+		List<Button> buttons;
 		string bound = _arg != null && Scenes.Buttons.ContainsKey(_target + " " + _arg) ? _target + " " + _arg : _target;
-		if (!Scenes.Buttons.TryGetValue(bound, out button))
+		if (!Scenes.Buttons.TryGetValue(bound, out buttons))
 		{
-			Console.WriteLine("[host] no button calls " + _target + (_arg != null ? " " + _arg : ""));
+			Console.WriteLine("[host] no button calls " + bound);
 			return;
 		}
-		if (button != null && (!button.interactable || !button.gameObject.activeInHierarchy))
+		if (!buttons.Any(b => b.interactable && b.gameObject.activeInHierarchy))
 		{
-			Console.WriteLine("[host] " + _target + ": the button is not interactable");
+			Console.WriteLine("[host] " + bound + ": no such button on screen, or it is off");
 			return;
 		}
 

@@ -16,29 +16,10 @@ using UnityEngine.UI;
 public static class Scenes
 {
 	/// <summary>
-	/// What the scene's buttons call, by "Type.method" (or "Type.method name" for one of several
-	/// objects); the button is null where no script sets its interactable state.
+	/// The scene's buttons by what they call, "Type.method" (or "Type.method name" for one of several
+	/// objects): a click reaches the game through a button that is on and interactable.
 	/// </summary>
-	public static Dictionary<string, Button> Buttons = new Dictionary<string, Button>();
-
-	static readonly string[] boundMethods =
-	{
-		"About.showAbout", "About.hideAbout", "About.openMoreGames", "TutorialManager.onHowToPlayClick",
-		"CharacterSelection.unlockCharacter", "ChestButton.onChestClick", "Continue.close", "GameComplete_M.onSkipClick",
-		"GoldSetNotif.onMarkClick", "GoldSetNotif.hideMenu", "GooglePlay.showAchievements", "GooglePlay.onChooseLocalClick",
-		"GooglePlay.onChooseCloudClick", "GooglePlay.hideSameDataMenu", "GooglePlay.hideCloudDataErrorMenu", "IAP_M.openMenu",
-		"IAP_M.openMenuFromGame", "IAP_M.closeMenu", "IAP_M.BuyIAP", "IAP_M.closeGemsToGoldPopup", "IAP_M.onGemsToCoinsClick",
-		"LangManager.onLangClick", "LevelProgression.onPlayClick", "MainMenuManager.onUnlockNotifClose",
-		"MainMenuManager.onUnlockNotifAcept", "MainMenuManager.onGoldTransNotifClose", "PauseManager.pauseGame",
-		"PauseManager.continueGame", "PauseManager.onExitClick", "PromoPopup.onCloseClick", "PromoPopup.onBuyClick",
-		"RestorePurchases.showRestoreMenu", "RestorePurchases.hideRestoreMenu", "RestorePurchases.restorePurchases",
-		"ResultScreen.rerty", "ResultScreen.goToMainMenu", "ResultScreen.onInviteClick", "ServicesM.AndroidToggleConnection",
-		"SettingsGame.showSettings", "SettingsGame.hideSettings", "StoryManager.skipStory", "StoryManager.onNextClick",
-		"UnlockablesManager.callMenu", "UnlockablesManager.hideMenu", "UnlockablesManager.nextItem", "UnlockablesManager.prevItem",
-		"UpgradesMngr.selectUpgrade", "UpgradesMngr.hideUpgradesMenu", "WatchAdForCoins.hideChestMenu", "Defence_M.onTapButtonClick",
-		"CustomToggle.onToggleClick Music", "CustomToggle.onToggleClick SFX", "CustomToggle.onToggleClick Notifications",
-		"CustomToggle.onToggleClick Tuto", "CustomToggle.onToggleClick Haptic", "CustomToggle.onToggleClick CloudSync",
-	};
+	public static Dictionary<string, List<Button>> Buttons = new Dictionary<string, List<Button>>();
 
 	static readonly Vector3 ringCentre = new Vector3(0, -1, 0);
 
@@ -158,7 +139,7 @@ public static class Scenes
 		GooglePlay googlePlay = Add<GooglePlay>(managers);
 		services.googlePlayBtn = googlePlay.googlePlayBtn = googleToggle;
 		services.leadersBtn = googlePlay.leadersBtn = Blank<CustomButton>("LeadersBtn", services.transform);
-		services.leadersBtnRes = googlePlay.leadersBtnRes = Blank<CustomButton>("LeadersBtnRes", services.transform);
+		services.leadersBtnRes = googlePlay.leadersBtnRes = result.leaderBttn = Blank<CustomButton>("LeadersBtnRes", services.transform);
 		Add<LoadingCallback>(managers);
 
 		MainMenuManager menu = Add<MainMenuManager>(managers);
@@ -413,55 +394,115 @@ public static class Scenes
 	//  Buttons
 	//-------------------------------------------------------
 
+	/// <summary>
+	/// Puts a button on each menu for every method the menu's buttons call; the scripts' own
+	/// buttons move into their menus.
+	/// </summary>
 	static void BindButtons()
 	{
 		Buttons.Clear();
-		foreach (string method in boundMethods)
-		{
-			Buttons[method] = null;
-		}
+		MainMenuManager menu = UnityEngine.Object.FindObjectOfType<MainMenuManager>();
+		CharacterSelection selection = UnityEngine.Object.FindObjectOfType<CharacterSelection>();
+		GameObject mainMenu = menu.mainMenuItems[0];
+		Bind(mainMenu, "LevelProgression.callMenu", selection.playButton);
+		Bind(mainMenu, "StoryManager.initStoryA", selection.storyButton);
+		Bind(mainMenu, "CharacterSelection.nextChar", selection.nextBttn);
+		Bind(mainMenu, "CharacterSelection.prevChar", selection.prevBttn);
+		Bind(selection.unlockBttn, "CharacterSelection.unlockCharacter");
+		Bind(mainMenu, "LangManager.onLangClick", UnityEngine.Object.FindObjectOfType<LangManager>().langButton);
+		ServicesM services = UnityEngine.Object.FindObjectOfType<ServicesM>();
+		Bind(mainMenu, "GooglePlay.showLeaders", services.leadersBtn);
+		Bind(mainMenu, "About.showAbout", "SettingsGame.showSettings", "UnlockablesManager.callMenu", "IAP_M.openMenu", "GooglePlay.showAchievements");
+		Bind(UnityEngine.Object.FindObjectOfType<SpellBaseJump>().banner, "SpellBaseJump.onBannerClick");
 
-		CharacterSelection selection = CharacterSelection.Ins ?? UnityEngine.Object.FindObjectOfType<CharacterSelection>();
-		Bind("LevelProgression.callMenu", selection.playButton);
-		Bind("StoryManager.initStoryA", selection.storyButton);
-		Buttons["CharacterSelection.nextChar"] = selection.nextBttn;
-		Buttons["CharacterSelection.prevChar"] = selection.prevBttn;
+		About about = UnityEngine.Object.FindObjectOfType<About>();
+		Bind(about.aboutMenu, "About.hideAbout", "About.openMoreGames", "TutorialManager.onHowToPlayClick", "StoryManager.initStoryA");
+		Bind(UnityEngine.Object.FindObjectOfType<LevelProgression>().menu, "LevelProgression.onPlayClick");
+		Bind(menu.ingameItems.Find(i => i.name == "PauseButton"), "PauseManager.pauseGame");
+		Bind(menu.goldSpriteButton.gameObject, "IAP_M.openMenuFromGame");
+		Bind(UnityEngine.Object.FindObjectOfType<PauseManager>().pauseCanvas, "PauseManager.continueGame", "PauseManager.onExitClick");
+		Bind(UnityEngine.Object.FindObjectOfType<Defence_M>().tapButton, "Defence_M.onTapButtonClick");
 
 		Continue cont = UnityEngine.Object.FindObjectOfType<Continue>();
-		Bind("Continue.onPayWithGoldClick", cont.payWithCoinsBttn);
-		Bind("Continue.onPayWithVideo", cont.payWithVideoBttn);
-		UpgradesMngr upgrades = UnityEngine.Object.FindObjectOfType<UpgradesMngr>();
-		Bind("UpgradesMngr.onPayWithGoldClick", upgrades.payWithCoinsBttn);
-		Bind("UpgradesMngr.onPayWithVideoClick", upgrades.payWithVideoBttn);
-		WatchAdForCoins watch = UnityEngine.Object.FindObjectOfType<WatchAdForCoins>();
-		Buttons["WatchAdForCoins.onWatchAdClick"] = watch.adButton;
-		ResultScreen result = UnityEngine.Object.FindObjectOfType<ResultScreen>();
-		Bind("ResultScreen.shareToFacebook", result.facebookBttn);
-		Bind("ResultScreen.shareToTwitter", result.twitterBttn);
-		Bind("ResultScreen.openShareDialog", result.shareBttn);
-		Bind("GooglePlay.showLeaders", UnityEngine.Object.FindObjectOfType<ServicesM>().leadersBtn);
-		Bind("UnlockablesManager.onBuyClick", UnityEngine.Object.FindObjectOfType<BuyButton>().buyBttn);
-		Bind("SpellBaseJump.onBannerClick", null);
+		Bind(cont.continueMenu, "Continue.onPayWithGoldClick", cont.payWithCoinsBttn);
+		Bind(cont.continueMenu, "Continue.onPayWithVideo", cont.payWithVideoBttn);
+		Bind(cont.continueMenu, "Continue.close");
+		IAP_M iap = UnityEngine.Object.FindObjectOfType<IAP_M>();
+		Bind(iap.gemsToGoldMenu, "IAP_M.onGemsToCoinsClick", "IAP_M.closeGemsToGoldPopup");
+		Bind(iap.iapMenu, "IAP_M.BuyIAP", "IAP_M.closeMenu");
+		Bind(UnityEngine.Object.FindObjectOfType<PromoPopup>().promoMenu, "PromoPopup.onBuyClick", "PromoPopup.onCloseClick");
 
-		// Buttons that are pressed only while their run, menu or hero shows them.
-		PauseManager pause = UnityEngine.Object.FindObjectOfType<PauseManager>();
+		UpgradesMngr upgrades = UnityEngine.Object.FindObjectOfType<UpgradesMngr>();
+		Bind(upgrades.upgradesMenu, "UpgradesMngr.onPayWithGoldClick", upgrades.payWithCoinsBttn);
+		Bind(upgrades.upgradesMenu, "UpgradesMngr.onPayWithVideoClick", upgrades.payWithVideoBttn);
+		Bind(upgrades.upgradesMenu, "UpgradesMngr.selectUpgrade", "UpgradesMngr.hideUpgradesMenu");
+		Bind(UnityEngine.Object.FindObjectOfType<GameComplete_M>().gameCompleteObj, "GameComplete_M.onSkipClick");
+
+		ResultScreen result = UnityEngine.Object.FindObjectOfType<ResultScreen>();
+		Bind(result.resultMenu, "ResultScreen.shareToFacebook", result.facebookBttn);
+		Bind(result.resultMenu, "ResultScreen.shareToTwitter", result.twitterBttn);
+		Bind(result.resultMenu, "ResultScreen.openShareDialog", result.shareBttn);
+		Bind(result.resultMenu, "GooglePlay.showLeaders", result.leaderBttn);
+		Bind(result.resultMenu, "ResultScreen.rerty", "ResultScreen.onInviteClick");
+		Bind(result.backButton, "ResultScreen.goToMainMenu");
+		Bind(result.chestObj, "ChestButton.onChestClick");
+		WatchAdForCoins watch = UnityEngine.Object.FindObjectOfType<WatchAdForCoins>();
+		watch.adButton.transform.SetParent(watch.chestMenu.transform);
+		Add(watch.adButton, "WatchAdForCoins.onWatchAdClick");
+		Bind(watch.chestMenu, "WatchAdForCoins.hideChestMenu");
+
+		SettingsGame settings = UnityEngine.Object.FindObjectOfType<SettingsGame>();
+		Bind(settings.settingsMenu, "SettingsGame.hideSettings", "ServicesM.AndroidToggleConnection");
+		Bind(settings.restoreBttn, "RestorePurchases.showRestoreMenu");
+		Bind(UnityEngine.Object.FindObjectOfType<RestorePurchases>().restoreMenu, "RestorePurchases.restorePurchases", "RestorePurchases.hideRestoreMenu");
+		foreach (CustomToggle toggle in settings.toggeList.Where(t => t.toggleType != CustomToggle.toggleTypeEnum.GooglePlay))
+		{
+			Bind(settings.settingsMenu, "CustomToggle.onToggleClick " + toggle.name);
+		}
+
 		StoryManager story = UnityEngine.Object.FindObjectOfType<StoryManager>();
-		MainMenuManager menu = UnityEngine.Object.FindObjectOfType<MainMenuManager>();
-		Buttons["PauseManager.pauseGame"] = menu.ingameItems.Find(i => i.name == "PauseButton").AddComponent<Button>();
-		Buttons["PauseManager.continueGame"] = Obj("ContinueBttn", pause.pauseCanvas.transform).AddComponent<Button>();
-		Buttons["PauseManager.onExitClick"] = Obj("ExitBttn", pause.pauseCanvas.transform).AddComponent<Button>();
-		Buttons["StoryManager.onNextClick"] = Obj("NextBttn", story.storyMenu.transform).AddComponent<Button>();
-		Buttons["StoryManager.skipStory"] = Obj("SkipBttn", story.storyMenu.transform).AddComponent<Button>();
-		Buttons["SettingsGame.hideSettings"] = Obj("CloseBttn", UnityEngine.Object.FindObjectOfType<SettingsGame>().settingsMenu.transform).AddComponent<Button>();
-		Buttons["CharacterSelection.unlockCharacter"] = selection.unlockBttn.AddComponent<Button>();
-		Buttons["MainMenuManager.onUnlockNotifAcept"] = Obj("AcceptBttn", menu.unlockNotif.transform).AddComponent<Button>();
-		Buttons["MainMenuManager.onUnlockNotifClose"] = Obj("CloseBttn", menu.unlockNotif.transform).AddComponent<Button>();
-		Buttons["MainMenuManager.onGoldTransNotifClose"] = Obj("CloseBttn", menu.goldTransformMenu.transform).AddComponent<Button>();
+		Bind(story.storyMenu, "StoryManager.onNextClick", "StoryManager.skipStory");
+		UnlockablesManager shop = UnityEngine.Object.FindObjectOfType<UnlockablesManager>();
+		Bind(shop.unlockablesMenu, "UnlockablesManager.onBuyClick", UnityEngine.Object.FindObjectOfType<BuyButton>().buyBttn);
+		Bind(shop.unlockablesMenu, "UnlockablesManager.hideMenu", "UnlockablesManager.nextItem", "UnlockablesManager.prevItem");
+		GoldSetNotif notice = UnityEngine.Object.FindObjectOfType<GoldSetNotif>();
+		Bind(notice.goldSetNotifMenu, "GoldSetNotif.onMarkClick", "GoldSetNotif.hideMenu");
+		Bind(menu.unlockNotif, "MainMenuManager.onUnlockNotifAcept", "MainMenuManager.onUnlockNotifClose");
+		Bind(menu.goldTransformMenu, "MainMenuManager.onGoldTransNotifClose");
+
+		GooglePlay googlePlay = UnityEngine.Object.FindObjectOfType<GooglePlay>();
+		Bind(googlePlay.conflictPopup, "GooglePlay.onChooseLocalClick", "GooglePlay.onChooseCloudClick");
+		Bind(googlePlay.sameDataMenu, "GooglePlay.hideSameDataMenu");
+		Bind(googlePlay.cloudDataErrorMenu, "GooglePlay.hideCloudDataErrorMenu");
 	}
 
-	static void Bind(string _method, CustomButton _button)
+	/// <summary>
+	/// A button for each of these methods on the object _menu.
+	/// </summary>
+	static void Bind(GameObject _menu, params string[] _methods)
 	{
-		Buttons[_method] = _button ? _button.GetComponent<Button>() : null;
+		foreach (string method in _methods)
+		{
+			Add(Obj(method, _menu.transform).AddComponent<Button>(), method);
+		}
+	}
+
+	/// <summary>
+	/// The script's own button for _method, moved into _menu.
+	/// </summary>
+	static void Bind(GameObject _menu, string _method, Component _button)
+	{
+		_button.transform.SetParent(_menu.transform);
+		Add(_button.GetComponent<Button>(), _method);
+	}
+
+	static void Add(Button _button, string _method)
+	{
+		if (!Buttons.ContainsKey(_method))
+		{
+			Buttons[_method] = new List<Button>();
+		}
+		Buttons[_method].Add(_button);
 	}
 
 	//-------------------------------------------------------

@@ -138,6 +138,8 @@ public class ServiceTests : ServiceTest
 		KillEnemy();
 		Assert.True(WaitUntil(() => Social.AchievementProgress.ContainsKey(AchievementManager.KEY_LEVEL_CLEAR_1), 3f), "no stage achievement");
 
+		// The toggle is in the settings of the main menu.
+		Launch();
 		Do("click SettingsGame.showSettings", "click ServicesM.AndroidToggleConnection");
 		Assert.False(LocalSignIn.SignedIn);
 		Assert.Equal(1, PlayerPrefs.GetInt(DataManager.KEY_GOOGLE_PLAY));
