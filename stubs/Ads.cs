@@ -58,7 +58,7 @@ namespace GoogleMobileAds.Api
         public static int InterstitialsShown;
 
         readonly string adUnitId;
-        bool loaded, destroyed;
+        bool loaded;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -69,9 +69,9 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (destroyed || request == null)
+            if (request == null)
             {
-                string why = destroyed ? "ad was destroyed" : "no request";
+                string why = "no request";
                 UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} load failed: {why}");
                 OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = why });
                 return;
@@ -79,7 +79,7 @@ namespace GoogleMobileAds.Api
             // The SDK loads in the background: the ad is ready, and OnAdLoaded raised, on a later frame.
             DOTween.To(() => 0f, x => { }, 1f, 0f).SetUpdate(true).OnComplete(() =>
             {
-                if (destroyed || loaded) return;
+                if (loaded) return;
                 loaded = true;
                 UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} loaded");
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -101,13 +101,6 @@ namespace GoogleMobileAds.Api
             UnityEngine.Debug.Log("[Ads] Interstitial shown");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void Destroy()
-        {
-            loaded = false;
-            destroyed = true;
-            UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} destroyed");
         }
     }
 }

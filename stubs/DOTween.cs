@@ -13,15 +13,14 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic, InBack, OutBack, InOutBack
+        Linear, OutQuad
     }
 
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
 
     public abstract class Tween
     {
-        internal float duration, delay, delayElapsed, position;
+        internal float duration, position;
         internal int loops = 1, completedLoops;
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.OutQuad;
@@ -31,7 +30,6 @@ namespace DG.Tweening
 
         internal abstract void Begin();               // captures the start value
         internal abstract void Apply(float fraction);  // fraction of the current leg, eased here
-        internal abstract void NextIncrementalLoop();
 
         internal bool TargetGone { get { return !ReferenceEquals(target, null) && target == null; } }
 
@@ -39,9 +37,6 @@ namespace DG.Tweening
         {
             if (!started)
             {
-                delayElapsed += dt;
-                if (delayElapsed < delay) return;
-                dt = delayElapsed - delay;
                 started = true;
                 Begin();
             }
@@ -65,7 +60,6 @@ namespace DG.Tweening
                 }
                 if (duration <= 0f) { Fire(onUpdate); return; }  // zero-length infinite loop: once per frame
                 position -= duration;
-                if (loopType == LoopType.Incremental) NextIncrementalLoop();
             }
         }
 
@@ -104,7 +98,6 @@ namespace DG.Tweening
         internal Tweener() { }
         internal override void Begin() { }
         internal override void Apply(float fraction) { }
-        internal override void NextIncrementalLoop() { }
     }
 
     // A tween of any value type through a getter/setter pair and an unclamped interpolation.
@@ -122,39 +115,16 @@ namespace DG.Tweening
 
         internal override void Begin() { startValue = getter(); }
         internal override void Apply(float fraction) { setter(lerp(startValue, endValue, Eased(fraction))); }
-        internal override void NextIncrementalLoop()
-        {
-            T newEnd = lerp(startValue, endValue, 2f);
-            startValue = endValue;
-            endValue = newEnd;
-        }
     }
 
     internal static class EaseFunctions
     {
         public static float Evaluate(Ease ease, float t)
         {
-            const float c1 = 1.70158f, c2 = c1 * 1.525f, c3 = c1 + 1f;
-            double half = Math.PI / 2;
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - (float)Math.Cos(t * half);
-                case Ease.OutSine: return (float)Math.Sin(t * half);
-                case Ease.InOutSine: return -((float)Math.Cos(Math.PI * t) - 1f) / 2f;
-                case Ease.InQuad: return t * t;
-                case Ease.Unset:
                 case Ease.OutQuad: return 1f - (1f - t) * (1f - t);
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - (-2f * t + 2f) * (-2f * t + 2f) / 2f;
-                case Ease.InCubic: return t * t * t;
-                case Ease.OutCubic: { float u = 1f - t; return 1f - u * u * u; }
-                case Ease.InOutCubic: { if (t < 0.5f) return 4f * t * t * t; float u = -2f * t + 2f; return 1f - u * u * u / 2f; }
-                case Ease.InBack: return c3 * t * t * t - c1 * t * t;
-                case Ease.OutBack: { float u = t - 1f; return 1f + c3 * u * u * u + c1 * u * u; }
-                case Ease.InOutBack:
-                    return t < 0.5f
-                        ? (2f * t) * (2f * t) * ((c2 + 1f) * 2f * t - c2) / 2f
-                        : ((2f * t - 2f) * (2f * t - 2f) * ((c2 + 1f) * (t * 2f - 2f) + c2) + 2f) / 2f;
                 default: return t;
             }
         }
@@ -172,14 +142,6 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         {
             return Add(new ValueTweener<int>(getter, setter, endValue, duration, (a, b, t) => (int)Math.Round(a + (b - a) * (double)t), null));
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            int n = 0;
-            foreach (Tween t in tweens.ToArray()) if (t.active) { t.Kill(complete); n++; }
-            tweens.Clear();
-            return n;
         }
 
         internal static T Add<T>(T tween) where T : Tween { tweens.Add(tween); return tween; }
@@ -211,7 +173,6 @@ namespace DG.Tweening
         }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (t != null) t.delay = delay; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (t != null) t.independentUpdate = isIndependentUpdate; return t; }
     }
 
@@ -228,16 +189,8 @@ namespace DG.Tweening
             }
             t.active = false;
         }
-        public static void Complete(this Tween t)
-        {
-            if (t == null || !t.active || t.loops < 0) return;
-            t.ApplyEnd();
-            t.Finish();
-        }
         public static void Pause(this Tween t) { if (t != null) t.playing = false; }
         public static void Play(this Tween t) { if (t != null) t.playing = true; }
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.playing; }
     }
 
     public static class ShortcutExtensions

@@ -17,7 +17,6 @@ namespace Firebase
         public static FirebaseApp DefaultInstance => defaultInstance ??= new FirebaseApp("[DEFAULT]");
 
         public string Name { get; }
-        public string DatabaseUrl { get; internal set; }
         FirebaseApp(string name) { Name = name; }
     }
 }
@@ -28,7 +27,6 @@ namespace Firebase.Unity.Editor
     {
         public static void SetEditorDatabaseUrl(this FirebaseApp app, string url)
         {
-            app.DatabaseUrl = url;
             UnityEngine.Debug.Log($"[Firebase] app {app.Name} database url {url}");
         }
     }
@@ -40,13 +38,12 @@ namespace Firebase.Auth
     {
         public string Provider { get; }
         internal string IdToken { get; }
-        internal string AccessToken { get; }
-        internal Credential(string provider, string idToken, string accessToken) { Provider = provider; IdToken = idToken; AccessToken = accessToken; }
+        internal Credential(string provider, string idToken) { Provider = provider; IdToken = idToken; }
     }
 
     public static class GoogleAuthProvider
     {
-        public static Credential GetCredential(string idToken, string accessToken) => new Credential("google.com", idToken, accessToken);
+        public static Credential GetCredential(string idToken, string accessToken) => new Credential("google.com", idToken);
     }
 
     public class FirebaseUser

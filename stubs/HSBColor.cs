@@ -1,4 +1,4 @@
-// Stand-in for the common HSBColor helper script (hue/saturation/brightness colour with conversions to and from UnityEngine.Color).
+// Stand-in for the common HSBColor helper script (hue/saturation/brightness colour with a conversion to UnityEngine.Color).
 using System;
 using UnityEngine;
 
@@ -29,21 +29,5 @@ public struct HSBColor
         }
     }
 
-    public static HSBColor FromColor(Color c)
-    {
-        float max = Math.Max(c.r, Math.Max(c.g, c.b)), min = Math.Min(c.r, Math.Min(c.g, c.b)), d = max - min;
-        float hue = 0f;
-        if (d > 0f)
-        {
-            if (max == c.r) hue = ((c.g - c.b) / d) % 6f;
-            else if (max == c.g) hue = (c.b - c.r) / d + 2f;
-            else hue = (c.r - c.g) / d + 4f;
-            hue /= 6f;
-            if (hue < 0f) hue += 1f;
-        }
-        return new HSBColor(hue, max > 0f ? d / max : 0f, max, c.a);
-    }
-
-    public Color ToColor() { return ToColor(this); }
     public override string ToString() { return "H:" + h + " S:" + s + " B:" + b; }
 }

@@ -15,10 +15,10 @@ namespace UnityEngine.Purchasing.Extension
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum InitializationFailureReason { NoProductsAvailable }
 
     public interface IExtensionProvider { }
 
@@ -44,11 +44,10 @@ namespace UnityEngine.Purchasing
     public class ConfigurationBuilder
     {
         internal readonly List<ProductDefinition> definitions = new List<ProductDefinition>();
-        public IPurchasingModule module { get; }
 
-        ConfigurationBuilder(IPurchasingModule module) { this.module = module; }
+        ConfigurationBuilder() { }
 
-        public static ConfigurationBuilder Instance(IPurchasingModule module) => new ConfigurationBuilder(module);
+        public static ConfigurationBuilder Instance(IPurchasingModule module) => new ConfigurationBuilder();
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
@@ -69,10 +68,8 @@ namespace UnityEngine.Purchasing
     {
         public string localizedPriceString { get; }
         public decimal localizedPrice { get; }
-        public string localizedTitle { get; }
-        public string isoCurrencyCode { get; }
-        public ProductMetadata(string priceString, decimal price, string title, string currency)
-        { localizedPriceString = priceString; localizedPrice = price; localizedTitle = title; isoCurrencyCode = currency; }
+        public ProductMetadata(string priceString, decimal price)
+        { localizedPriceString = priceString; localizedPrice = price; }
     }
 
     public class Product
@@ -111,7 +108,7 @@ namespace UnityEngine.Purchasing
             {
                 decimal price = StandInStore.PriceTable[i % StandInStore.PriceTable.Length];
                 string text = "$" + price.ToString("0.00", CultureInfo.InvariantCulture);
-                return new Product(d, new ProductMetadata(text, price, d.id, "USD"));
+                return new Product(d, new ProductMetadata(text, price));
             }).ToArray();
             var controller = new StandInStore.Controller(new ProductCollection(products));
             StandInStore.listener = listener;

@@ -1,5 +1,5 @@
 // Stand-in for Google SmartLock for Passwords (Google.SmartLock): a plain stand-in, not rebuilt.
-// Saving keeps the given credential in memory; saving nothing fails.
+// Saving a credential succeeds at once; saving nothing fails.
 using System;
 
 namespace Google.SmartLock
@@ -7,7 +7,6 @@ namespace Google.SmartLock
     public interface ICredential
     {
         string Id { get; }
-        string Name { get; }
     }
 
     public enum CredentialStatus { Success, Failure }
@@ -15,12 +14,8 @@ namespace Google.SmartLock
     public class SmartLockCredentials
     {
         static SmartLockCredentials instance;
-        static ICredential saved;
 
         public static SmartLockCredentials Instance => instance ??= new SmartLockCredentials();
-
-        /// <summary>The credential last saved, or null (for tests).</summary>
-        public static ICredential SavedCredential => saved;
 
         public void Save(ICredential credential, Action<CredentialStatus, ICredential> callback)
         {
@@ -30,7 +25,6 @@ namespace Google.SmartLock
                 callback?.Invoke(CredentialStatus.Failure, null);
                 return;
             }
-            saved = credential;
             UnityEngine.Debug.Log($"[SmartLock] saved credential {credential.Id} -> Success");
             callback?.Invoke(CredentialStatus.Success, credential);
         }

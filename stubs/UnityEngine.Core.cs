@@ -73,7 +73,6 @@ namespace UnityEngine
         internal bool dontDestroy;
         readonly RectTransform rectTransform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -83,9 +82,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return rectTransform; } }
-        public GameObject gameObject { get { return this; } }
-        public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string tag) { return this.tag == tag; }
         public bool activeSelf { get { return activeSelfFlag; } }
 
         public bool activeInHierarchy
@@ -128,36 +124,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (Component c in components)
-                if (c is T t) list.Add(t);
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            CollectInChildren(rectTransform, includeInactive, list);
-            return list.ToArray();
-        }
-
-        static void CollectInChildren<T>(Transform t, bool includeInactive, List<T> list)
-        {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
-            foreach (Component c in t.gameObject.components)
-                if (c is T found) list.Add(found);
-            foreach (Transform child in t.children.ToArray())
-                CollectInChildren(child, includeInactive, list);
-        }
-
         // Calls the parameterless method `methodName` (any visibility) on every MonoBehaviour, in component order.
         public void SendMessage(string methodName)
         {
@@ -167,13 +133,6 @@ namespace UnityEngine
                 MethodInfo m = Engine.FindMethod(mb.GetType(), methodName, Type.EmptyTypes);
                 if (m != null) Engine.Call(mb, m, null);
             }
-        }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Engine.objects)
-                if (!go.destroyed && go.name == name && go.activeInHierarchy) return go;
-            return null;
         }
     }
 
@@ -188,18 +147,11 @@ namespace UnityEngine
             get { return ReferenceEquals(owner, null) ? base.name : owner.name; }
             set { if (ReferenceEquals(owner, null)) base.name = value; else owner.name = value; }
         }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string tag) { return owner.CompareTag(tag); }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
     }
 
-    // Positions compose by plain addition: world = parent.position + localPosition (rotation and scale are stored only).
+    // Positions compose by plain addition: world = parent.position + localPosition.
     public class Transform : Component, IEnumerable
     {
         internal Transform parentTransform;
@@ -212,11 +164,6 @@ namespace UnityEngine
             get { return ReferenceEquals(parentTransform, null) ? local : parentTransform.position + local; }
             set { local = ReferenceEquals(parentTransform, null) ? value : value - parentTransform.position; }
         }
-        public Vector3 localScale { get; set; } = Vector3.one;
-        public Quaternion rotation { get; set; } = Quaternion.identity;
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 
         public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
         public Transform root
@@ -242,36 +189,13 @@ namespace UnityEngine
             Engine.RefreshHierarchy(this);
         }
 
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-
-        // Finds a direct child by name; "a/b" walks a path of children.
-        public Transform Find(string childName)
-        {
-            Transform current = this;
-            foreach (string part in childName.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in current.children)
-                    if (c.gameObject.name == part) { next = c; break; }
-                if (next == null) return null;
-                current = next;
-            }
-            return current;
-        }
-
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 
-    // anchoredPosition is the local position's x,y; rect and corners come from sizeDelta around the pivot centre.
+    // rect and corners come from sizeDelta around the pivot centre.
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(1f, 1f);
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
         public Rect rect { get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); } }
 
         public void GetWorldCorners(Vector3[] fourCornersArray)
@@ -302,7 +226,6 @@ namespace UnityEngine
                 Engine.RefreshBehaviour(this);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledFlag && !ReferenceEquals(owner, null) && owner.activeInHierarchy; } }
 
         // Engine hooks (internal so that game scripts cannot clash with them).
         internal virtual void EngineAwake() { }
@@ -322,10 +245,8 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
-        public bool IsInvoking() { return Engine.invokes.Exists(i => ReferenceEquals(i.owner, this)); }
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = Engine.FindMethod(GetType(), methodName, Type.EmptyTypes);
@@ -334,22 +255,8 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started: no such method on " + GetType().Name);
                 return null;
             }
-            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null), methodName);
+            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null));
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Engine.coroutines.ToArray())
-                if (ReferenceEquals(c.owner, this) && ReferenceEquals(c.root, routine)) c.Stop();
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in Engine.coroutines.ToArray())
-                if (ReferenceEquals(c.owner, this) && c.methodName == methodName) c.Stop();
-        }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     // ---- coroutines ----
@@ -365,8 +272,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal int resumeFrame;          // earliest frame to resume in
@@ -402,7 +307,7 @@ namespace UnityEngine
                 else if (y is Coroutine c) waitCoroutine = c;
                 else if (y is WWW www) waitCondition = () => www.isDone;
                 else if (y is AsyncOperation op) waitCondition = () => op.isDone;
-                else if (y is IEnumerator nested) waitCoroutine = Engine.StartCoroutine(owner, nested, null);
+                else if (y is IEnumerator nested) waitCoroutine = Engine.StartCoroutine(owner, nested);
                 return;
             }
             if (!done) Stop();
@@ -412,25 +317,13 @@ namespace UnityEngine
     // ---- attributes (markers only) ----
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8f; } public SpaceAttribute(float height) { this.height = height; } }
+    public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public readonly Type m_Type0; public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Class)]
-    public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)]
-    public class DisallowMultipleComponent : Attribute { }
 
     // ---- engine state shared by the object model and the player loop ----
 
@@ -472,7 +365,7 @@ namespace UnityEngine
             try
             {
                 object result = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
-                if (result is IEnumerator routine) StartCoroutine(target, routine, m.Name);
+                if (result is IEnumerator routine) StartCoroutine(target, routine);
             }
             catch (Exception e) { Player.Report(e); }
         }
@@ -542,7 +435,7 @@ namespace UnityEngine
             }
         }
 
-        public static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        public static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (owner.destroyed || !owner.gameObject.activeInHierarchy)
@@ -550,7 +443,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, root = routine, methodName = methodName };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             c.Advance();

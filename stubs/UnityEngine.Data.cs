@@ -64,17 +64,12 @@ namespace UnityEngine
         static void RemoveEverywhere(Store s, string key) { s.ints.Remove(key); s.floats.Remove(key); s.strings.Remove(key); }
 
         public static int GetInt(string key, int defaultValue = 0) { return Data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
 
         public static void SetInt(string key, int value) { Store s = Data; RemoveEverywhere(s, key); s.ints[key] = value; Changed(); }
-        public static void SetFloat(string key, float value) { Store s = Data; RemoveEverywhere(s, key); s.floats[key] = value; Changed(); }
         public static void SetString(string key, string value) { Store s = Data; RemoveEverywhere(s, key); s.strings[key] = value ?? ""; Changed(); }
 
         public static bool HasKey(string key) { Store s = Data; return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { RemoveEverywhere(Data, key); Changed(); }
-        public static void DeleteAll() { store = new Store(); Changed(); }
-        public static void Save() { Store s = Data; Changed(); }
     }
 
     public static class Debug
@@ -82,15 +77,8 @@ namespace UnityEngine
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
         public static void Log(object message) { Console.Out.WriteLine(Text(message)); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Console.Out.WriteLine("[Warning] " + Text(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.Out.WriteLine("[Error] " + Text(message)); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { Console.Out.WriteLine("Exception: " + exception); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
     }
 
     public static class JsonUtility
@@ -102,24 +90,14 @@ namespace UnityEngine
             ReadCommentHandling = JsonCommentHandling.Skip,
             NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals
         };
-        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
 
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
-        public static object FromJson(string json, Type type) { return JsonSerializer.Deserialize(json, type, options); }
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
-        }
     }
 
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
-        public byte[] bytes { get { return data; } }
         public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
         public override string ToString() { return text; }
     }
@@ -130,10 +108,6 @@ namespace UnityEngine
 
         // Loads <Application.dataPath>/Resources/<path> as a TextAsset (the only asset kind stood in for here).
         public static Object Load(string path) { return Load<TextAsset>(path); }
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            return systemTypeInstance.IsAssignableFrom(typeof(TextAsset)) ? Load<TextAsset>(path) : null;
-        }
 
         public static T Load<T>(string path) where T : Object
         {
@@ -151,16 +125,13 @@ namespace UnityEngine
     // Only local reads: "jar:file://<dir>!/assets/<file>" (the unpacked package), "file://<path>" or a plain path.
     public class WWW : IDisposable
     {
-        public string url { get; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
         public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
-        public float progress { get { return isDone ? 1f : 0f; } }
 
         public WWW(string url)
         {
-            this.url = url;
             string path = ToPath(url);
             try
             {

@@ -9,39 +9,24 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-
         public Material(string name) { this.name = name; }  // stand-in: Unity builds materials from shaders
-        public Material(Material source)
-        {
-            name = source.name;
-            foreach (var kv in source.floats) floats[kv.Key] = kv.Value;
-            foreach (var kv in source.colors) colors[kv.Key] = kv.Value;
-        }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-        public float GetFloat(string propertyName) { return floats.TryGetValue(propertyName, out float v) ? v : 0f; }
-        public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
-        public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out Color c) ? c : Color.white; }
-        public bool HasProperty(string propertyName) { return floats.ContainsKey(propertyName) || colors.ContainsKey(propertyName); }
+        public void SetFloat(string propertyName, float value) { }
+        public void SetColor(string propertyName, Color value) { }
     }
 
     public class Renderer : Component
     {
-        Material instance, shared;
+        Material instance;
 
         public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public Material sharedMaterial { get { return instance ?? shared; } set { shared = value; instance = null; } }
-        // Like Unity, reading `material` gives this renderer its own copy of the shared material.
+        // Like Unity, reading `material` gives this renderer a material of its own.
         public Material material
         {
             get
             {
                 if (ReferenceEquals(instance, null))
-                    instance = ReferenceEquals(shared, null) ? new Material("Default-Material") : new Material(shared) { name = shared.name + " (Instance)" };
+                    instance = new Material("Default-Material");
                 return instance;
             }
             set { instance = value; }
@@ -52,8 +37,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class LineRenderer : Renderer
@@ -74,36 +57,28 @@ namespace UnityEngine
         }
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public bool useWorldSpace { get; set; } = true;
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture2D : Object
     {
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            this.width = width; this.height = height; format = textureFormat;
+            this.width = width; this.height = height;
         }
         public int width { get; }
         public int height { get; }
-        public TextureFormat format { get; }
     }
 
     public class Sprite : Object
     {
         public Sprite(string name) { this.name = name; }  // stand-in: a blank sprite for the host
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite(texture != null ? texture.name : "") { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+            return new Sprite(texture != null ? texture.name : "");
         }
     }
 
@@ -121,18 +96,13 @@ namespace UnityEngine
         public bool mute { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public float pitch { get; set; } = 1f;
         public float spatialBlend { get; set; }
         public float time { get; set; }
-        public AudioClip lastOneShot;  // stand-in: last clip given to PlayOneShot
         public int oneShotCount;       // stand-in: number of PlayOneShot calls
 
         public void Play() { time = 0f; isPlaying = clip != null; }
         public void Stop() { isPlaying = false; time = 0f; }
-        public void Pause() { isPlaying = false; }
-        public void UnPause() { if (clip != null) isPlaying = true; }
-        public void PlayOneShot(AudioClip oneShot) { lastOneShot = oneShot; oneShotCount++; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { PlayOneShot(oneShot); }
+        public void PlayOneShot(AudioClip oneShot) { oneShotCount++; }
 
         internal override void EngineDisable() { isPlaying = false; }
 
@@ -150,14 +120,7 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string state;
         public int fullPathHash { get; internal set; }
-        public int shortNameHash { get; internal set; }
-        public int nameHash { get { return fullPathHash; } }
-        public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-        public bool loop { get; internal set; }
-        public bool IsName(string name) { return name == state || name == "Base Layer." + state; }
     }
 
     // Plays host-registered clips (AddClip) and fires their events through SendMessage.
@@ -171,9 +134,6 @@ namespace UnityEngine
         }
 
         readonly Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         double stateTime;  // unwrapped: loops keep counting up, as normalizedTime does
         bool includeStart; // the next update also fires events at exactly the current time
         int playVersion;
@@ -193,7 +153,6 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
             if (stateName == null) return;
@@ -205,30 +164,13 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value)
         {
-            bools[name] = value;
             if (value && clips.ContainsKey(name)) Play(name);
         }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
-        public void SetTrigger(string name) { if (clips.ContainsKey(name)) Play(name); }
-        public void ResetTrigger(string name) { }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { return ints.TryGetValue(name, out int v) ? v : 0; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             string state = currentState ?? "";
-            Clip c = ClipOf(state);
-            return new AnimatorStateInfo
-            {
-                state = state,
-                fullPathHash = StringToHash("Base Layer." + state),
-                shortNameHash = StringToHash(state),
-                normalizedTime = c.length > 0f ? (float)(stateTime / c.length) : 1f,
-                length = c.length,
-                loop = c.loop
-            };
+            return new AnimatorStateInfo { fullPathHash = StringToHash("Base Layer." + state) };
         }
 
         // FNV-1a: deterministic across runs.
@@ -283,25 +225,7 @@ namespace UnityEngine
         }
     }
 
-    public class Camera : Behaviour
-    {
-        public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
-
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera c in Object.FindObjectsOfType<Camera>())
-                    if (c.enabled) return c;
-                return null;
-            }
-        }
-
-        // The stand-in maps screen and world coordinates 1:1 on x and y.
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
-    }
+    public class Camera : Behaviour { }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
@@ -309,15 +233,11 @@ namespace UnityEngine
     {
         public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera { get; set; }
-        public float scaleFactor { get; set; } = 1f;
-        public int sortingOrder { get; set; }
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public static class RectTransformUtility
@@ -333,7 +253,6 @@ namespace UnityEngine
     {
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
     }
 
     public class BoxCollider2D : Collider2D { }
@@ -341,9 +260,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
@@ -364,7 +280,7 @@ namespace UnityEngine
                 if (Hit(origin, dir, distance, centre - half, centre + half, out float t) && t < bestT)
                 {
                     bestT = t;
-                    best = new RaycastHit2D { collider = c, point = origin + dir * t, distance = t };
+                    best = new RaycastHit2D { collider = c };
                 }
             }
             return best;

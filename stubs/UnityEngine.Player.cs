@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop and runtime environment: UnityEngine.Player (the frame loop the host
-// drives), Time, Input, Screen, Application and UnityEngine.SceneManagement (SceneManager, Scene, AsyncOperation).
+// drives), Time, Input, Screen, Application and UnityEngine.SceneManagement (SceneManager, AsyncOperation).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -18,10 +18,8 @@ namespace UnityEngine
         public static void Step()
         {
             float unscaled = 1f / FramesPerSecond;
-            Time.unscaledDeltaTime = unscaled;
             Time.deltaTime = unscaled * Time.timeScale;
             Time.t += Time.deltaTime;
-            Time.ut += unscaled;
             Time.frameCount++;
 
             SceneManager.PerformPendingLoad();
@@ -96,60 +94,47 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double t, ut;  // kept in double so long runs stay exact enough
+        internal static double t;  // kept in double so long runs stay exact enough
 
         public static float time { get { return (float)t; } }
-        public static float unscaledTime { get { return (float)ut; } }
-        public static float realtimeSinceStartup { get { return (float)ut; } }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void ResetState()
         {
-            t = ut = 0; deltaTime = unscaledDeltaTime = 0f; timeScale = 1f; frameCount = 0; fixedDeltaTime = 0.02f;
+            t = 0; deltaTime = 0f; timeScale = 1f; frameCount = 0;
         }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        Mouse0 = 323, Mouse1, Mouse2
+        Escape = 27,
+        Mouse0 = 323
     }
 
     public static class Input
     {
         static Vector3 mouse;
-        static bool pressed, pressedDown, releasedUp;
+        static bool pressed, pressedDown;
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return mouse; } }
-        public static int touchCount { get { return 0; } }
         public static bool GetMouseButton(int button) { return button == 0 && pressed; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && pressedDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && releasedUp; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key) || (key == KeyCode.Mouse0 && pressedDown); }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key) || (key == KeyCode.Mouse0 && pressed); }
-        public static bool GetKeyUp(KeyCode key) { return key == KeyCode.Mouse0 && releasedUp; }
 
-        // Host API: moves the pointer; a change of `pressed` raises Down/Up for the next frame.
+        // Host API: moves the pointer; a press raises Down for the next frame.
         public static void SetMouse(Vector3 position, bool pressed)
         {
             mouse = position;
             if (pressed && !Input.pressed) pressedDown = true;
-            if (!pressed && Input.pressed) releasedUp = true;
             Input.pressed = pressed;
         }
 
-        // Host API: GetKeyDown(key) (and GetKey) is true during the next frame only.
+        // Host API: GetKeyDown(key) is true during the next frame only.
         public static void PressKey(KeyCode key) { keysDown.Add(key); }
 
-        internal static void EndFrame() { pressedDown = releasedUp = false; keysDown.Clear(); }
+        internal static void EndFrame() { pressedDown = false; keysDown.Clear(); }
         internal static void ResetState() { EndFrame(); pressed = false; mouse = Vector3.zero; }
     }
 
@@ -157,33 +142,24 @@ namespace UnityEngine
     {
         public static int width { get; set; } = 1080;
         public static int height { get; set; } = 1920;
-        public static float dpi { get; set; } = 440f;
 
-        internal static void ResetState() { width = 1080; height = 1920; dpi = 440f; }
+        internal static void ResetState() { width = 1080; height = 1920; }
     }
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-        Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
-        Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-        Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
+        English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, ChineseSimplified,
         ChineseTraditional, Unknown
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
         static readonly string baseDir = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 
         public static string dataPath { get; set; } = baseDir;
-        public static string persistentDataPath { get; set; } = baseDir;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static bool QuitRequested;  // stand-in: set by Quit()
 
@@ -222,30 +198,16 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
-    public struct Scene
-    {
-        internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
-        public string name { get; }
-        public int buildIndex { get; }
-        public bool IsValid() { return buildIndex >= 0; }
-    }
-
     public static class SceneManager
     {
         static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static readonly List<AsyncOperation> pendingOps = new List<AsyncOperation>();
         static int pending = -1;
-        static Scene active = new Scene("", -1);
 
         // Stand-in: registers a scene; its build index is the registration order. The callback creates its objects.
         public static void Register(string name, Action build)
@@ -255,17 +217,10 @@ namespace UnityEngine.SceneManagement
             else scenes.Add(new KeyValuePair<string, Action>(name, build));
         }
 
-        public static int sceneCountInBuildSettings { get { return scenes.Count; } }
-        public static Scene GetActiveScene() { return active; }
-
         public static void LoadScene(string sceneName) { Request(IndexOf(sceneName)); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Request(IndexOf(sceneName)); }
         public static void LoadScene(int sceneBuildIndex) { Request(sceneBuildIndex); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Request(sceneBuildIndex); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return RequestAsync(IndexOf(sceneName)); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return RequestAsync(IndexOf(sceneName)); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return RequestAsync(sceneBuildIndex); }
 
         static int IndexOf(string name)
         {
@@ -301,13 +256,12 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject go in Engine.objects.ToArray())
                 if (!go.destroyed && ReferenceEquals(go.transform.parentTransform, null) && !go.dontDestroy)
                     Engine.DestroyNow(go);
-            active = new Scene(scenes[index].Key, index);
             Engine.building = true;
             try { scenes[index].Value(); }
             catch (Exception e) { Player.Report(e); }
             finally { Engine.building = false; }
             Engine.RefreshAll();
-            foreach (AsyncOperation op in pendingOps) { op.progress = 1f; op.isDone = true; }
+            foreach (AsyncOperation op in pendingOps) { op.isDone = true; }
             pendingOps.Clear();
         }
 
@@ -316,7 +270,6 @@ namespace UnityEngine.SceneManagement
             scenes.Clear();
             pendingOps.Clear();
             pending = -1;
-            active = new Scene("", -1);
         }
     }
 }

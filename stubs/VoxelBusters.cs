@@ -164,7 +164,7 @@ namespace VoxelBusters.NativePlugins.UI
 
 namespace VoxelBusters.NativePlugins
 {
-    public enum eLeaderboardTimeScope { TODAY, WEEK, ALL_TIME }
+    public enum eLeaderboardTimeScope { ALL_TIME }
     public enum eShareResult { CLOSED }
 
     public static class NPBinding
@@ -262,7 +262,5 @@ namespace VoxelBusters.NativePlugins
             }
             UnityEngine.Debug.Log($"[Cloud] saved {key} ({value?.Length ?? 0} chars)");
         }
-
-        public void Synchronise() => UnityEngine.Debug.Log($"[Cloud] synchronised {Values.Count} keys{(FilePath == null ? " (memory only)" : " with " + FilePath)}");
     }
 }
