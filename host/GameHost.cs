@@ -56,17 +56,38 @@ public class GameHost
 		switch (words[0])
 		{
 			case "wait":
-				Player.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+				float seconds;
+				if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+				{
+					goto default;
+				}
+				Player.Run(seconds);
 				break;
 			case "click":
+				if (rest == null || !rest.Contains('.'))
+				{
+					goto default;
+				}
 				string[] parts = rest.Split(' ', 2);
 				Click(parts[0], parts.Length > 1 ? parts[1] : null);
 				break;
 			case "draw":
-				Draw(rest.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray());
+				int point = 0;
+				string[] points = (rest ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				if (points.Length == 0 || !points.All(p => int.TryParse(p, out point)))
+				{
+					goto default;
+				}
+				Draw(points.Select(int.Parse).ToArray());
 				break;
 			case "key":
-				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+				KeyCode key;
+				if (rest == null || !Enum.TryParse(rest, true, out key))
+				{
+					Console.WriteLine("[host] no such key: " + rest);
+					break;
+				}
+				Input.PressKey(key);
 				Player.Step();
 				break;
 			case "answer":
