@@ -69,13 +69,6 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (request == null)
-            {
-                string why = "no request";
-                UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} load failed: {why}");
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = why });
-                return;
-            }
             // The SDK loads in the background: the ad is ready, and OnAdLoaded raised, on a later frame.
             DOTween.To(() => 0f, x => { }, 1f, 0f).SetUpdate(true).OnComplete(() =>
             {
