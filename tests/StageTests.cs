@@ -105,6 +105,7 @@ public class StageTests : GameTest
 		Assert.Contains("star: bronceStar", Show());
 		NoErrors();
 	}
+
 	[Fact]
 	public void TooLittleGoldOpensGemsToGoldAndTheVideoUpgradeLengthensTheNextStagesSpellTime()
 	{
@@ -127,6 +128,7 @@ public class StageTests : GameTest
 		Assert.Equal(34, LevelManager.Ins.roundGold);
 		NoErrors();
 	}
+
 	[Fact]
 	public void TheBossDefenceFilledInTimeSavesTheHeroAndFailedLetsTheBossStrike()
 	{
@@ -231,6 +233,7 @@ public class StageTests : GameTest
 		Assert.Equal(card.cardSprite, card.GetComponent<SpriteRenderer>().sprite);
 		NoErrors();
 	}
+
 	[Fact]
 	public void TheSoulStrikeUpgradeAndStaffEachAddASecond()
 	{
@@ -242,6 +245,7 @@ public class StageTests : GameTest
 		Assert.InRange(Time.time - start, 6.9f, 7.1f);
 		NoErrors();
 	}
+
 	[Fact]
 	public void HowToPlayShowsTheGestureSoulStrikeAndDefenceTutorialsOnStage1()
 	{
@@ -281,6 +285,7 @@ public class StageTests : GameTest
 		Assert.Equal(1, PlayerPrefs.GetInt(DataManager.KEY_DEFENCE_TUTO_VIEWED));
 		NoErrors();
 	}
+
 	[Fact]
 	public void HowToPlayWithAnotherHeroChosenTakesTheWitchAfterTheFade()
 	{
