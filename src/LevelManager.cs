@@ -166,6 +166,10 @@ public class LevelManager : MonoBehaviour {
 		gameStarted = true;
 		// A retry after the game was completed is back on level 1: its monsters, not the last stage's.
 		EnemyPool.Ins.setPoolByLevel();
+		// The run's first monster comes from the pool without callNextEnemy.
+		for(int i = 0; i < EnemyPool.Ins.enList.Count; i++){
+			EnemyPool.Ins.enList[i].reset();
+		}
 		setUpSpellData();
 		enemyCount = GeneralData.MONSTERS_TO_KILL;
 		LevelProgression.Ins.reset();
@@ -356,6 +360,8 @@ public class LevelManager : MonoBehaviour {
 
 	public void callNextEnemy(){
 		currentEnemy = EnemyPool.Ins.getEnemy();
+		// A stage's last monster falls with no revive, so a pooled monster comes in alive and whole.
+		currentEnemy.reset();
 		currentEnemy.moveToFight();
 		CardsManager.Ins.cCard.flipCard();
 	}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -103,6 +104,59 @@ public class StageTests : GameTest
 		Assert.Equal(LevelManager.Ins.heroDataList[0][2] * 80 / 100, LevelManager.Ins.timeResult);
 		Do("click PauseManager.pauseGame", "click PauseManager.onExitClick", "answer Yes", "wait 2");
 		Assert.Contains("star: bronceStar", Show());
+		NoErrors();
+	}
+
+	/// <summary>
+	/// The stage's monsters, each coming in alive and falling to one trace, up to the boss; the last
+	/// to fall.
+	/// </summary>
+	Character PlayMonsters()
+	{
+		Character enemy = null;
+		for (int i = 0; i < GeneralData.MONSTERS_TO_KILL; i++)
+		{
+			Assert.True(WaitUntil(() => RoundOpen() && !LevelManager.Ins.currentEnemy.getDeadStatus(), 10f), "monster " + (i + 1) + " came dead");
+			enemy = LevelManager.Ins.currentEnemy;
+			Assert.Equal(enemy.totalLife, enemy.life);
+			TraceSpell();
+			Assert.True(WaitUntil(() => enemy.getDeadStatus(), 2f), "monster " + (i + 1) + " took no hit");
+		}
+		Assert.True(WaitUntil(() => BossManager.Ins.isBossActive && RoundOpen(), 10f), "the boss never came");
+		return enemy;
+	}
+
+	/// <summary>
+	/// The monster given comes first and last in the stage's monsters drawn.
+	/// </summary>
+	void ComesFirstAndLast(List<Character> _pool, Character _enemy)
+	{
+		EnemyPool.Ins.levelEnemiesList[0] = EnemyPool.Ins.levelEnemiesList[GeneralData.MONSTERS_TO_KILL - 1] = _pool.IndexOf(_enemy);
+	}
+
+	[Fact]
+	public void StagesPlayedAgainAfterLeavingTheRunBringEveryMonsterAlive()
+	{
+		Launch();
+		TestConfig.Ins.oneShootSpell = true;
+		GeneralData.DEFENCE_BOSS_APPEAR_RATE = -1;
+		StartRun();
+		Character fallen1 = PlayMonsters();
+		KillEnemy();
+		OpenUpgrades();
+		Do("click UpgradesMngr.onPayWithVideoClick");
+		Character fallen2 = PlayMonsters();
+		Do("click PauseManager.pauseGame", "click PauseManager.onExitClick", "answer Yes", "wait 2");
+
+		Do("click LevelProgression.callMenu", "wait 0.6");
+		ComesFirstAndLast(EnemyPool.Ins.enPool_Base4, fallen1);
+		Do("click LevelProgression.onPlayClick");
+		PlayMonsters();
+		KillEnemy();
+		OpenUpgrades();
+		ComesFirstAndLast(EnemyPool.Ins.enPool_Base5, fallen2);
+		Do("click UpgradesMngr.onPayWithVideoClick");
+		PlayMonsters();
 		NoErrors();
 	}
 
