@@ -533,7 +533,7 @@ public static class Scenes
 		{
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
+				if (!field.IsPublic)
 				{
 					continue;
 				}

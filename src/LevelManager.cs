@@ -110,7 +110,6 @@ public class LevelManager : MonoBehaviour {
 				spellLines += GeneralData.EASY_LINE_MOD;
 			}
 		}
-		spellLines = Mathf.Clamp(spellLines, 1, baseValue - 1);
 
 		// Past the first level the ring is rebuilt by the new base label, so only the values change here.
 		BaseManager.Ins.baseChanged = Game.c_Level > 1;

@@ -27,17 +27,12 @@ public class SpellBaseJump : MonoBehaviour {
 			case 2: return Game.getHeroId() + DataManager.STAGE_JUMP_2;
 			case 3: return Game.getHeroId() + DataManager.STAGE_JUMP_3;
 			case 4: return Game.getHeroId() + DataManager.STAGE_JUMP_4;
-			case 5: return Game.getHeroId() + DataManager.STAGE_JUMP_5;
-			default: return string.Empty;
 		}
+		return Game.getHeroId() + DataManager.STAGE_JUMP_5;
 	}
 
 	public void increaseCounter(int _level){
 		string key = getCounterKey(_level);
-		if(key == string.Empty){
-			return;
-		}
-
 		DataManager.Ins.saveIntValue(key, DataManager.Ins.getIntValue(key) + 1);
 		GooglePlay.Ins.SaveData();
 	}

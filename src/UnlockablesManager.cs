@@ -86,7 +86,7 @@ public class UnlockablesManager : MonoBehaviour {
 
 	public void checkItemData(RaycastHit2D _hit){
 		int item = itemList.IndexOf(_hit.collider.gameObject);
-		if(item < 0 || item == shownItem){
+		if(item == shownItem){
 			return;
 		}
 
@@ -168,11 +168,7 @@ public class UnlockablesManager : MonoBehaviour {
 			DataManager.Ins.saveStringValue(Game.getHeroId() + Game.KEY_CURRENT_STAFF, isEquipped(currentItem) ? "000" : getStaffVal(itemIds[currentItem]));
 			SoundFX.Ins.PlayGuiSnd();
 		}else if(itemTypes[currentItem] == ITEM_PART){
-			if(isEquipped(currentItem)){
-				DataManager.Ins.saveStringValue(Game.getHeroId() + Game.getSetElementId(getElement(itemIds[currentItem])), "100");
-			}else{
-				unlockSetPart(itemIds[currentItem], getPartCode(itemIds[currentItem]));
-			}
+			DataManager.Ins.saveStringValue(Game.getHeroId() + Game.getSetElementId(getElement(itemIds[currentItem])), isEquipped(currentItem) ? "100" : getPartCode(itemIds[currentItem]));
 			SoundFX.Ins.PlayGuiSnd();
 		}
 

@@ -112,7 +112,7 @@ public class VertexConnector : MonoBehaviour {
 	bool isValidShape(){
 		int[] nodes = LevelManager.Ins.mValidNodes;
 
-		if(nodes == null || nodes.Length != shapeNodes.Count){
+		if(nodes.Length != shapeNodes.Count){
 			return false;
 		}
 

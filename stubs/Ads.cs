@@ -84,11 +84,6 @@ namespace GoogleMobileAds.Api
         /// <summary>Opens and closes at once; the ad is used up before the close handlers run, so they may load the next one.</summary>
         public void Show()
         {
-            if (!loaded)
-            {
-                UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} not loaded, nothing shown");
-                return;
-            }
             loaded = false;
             InterstitialsShown++;
             UnityEngine.Debug.Log("[Ads] Interstitial shown");

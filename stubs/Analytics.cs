@@ -1,31 +1,14 @@
 // Stand-in for Unity Analytics (UnityEngine.Analytics): a plain stand-in, not rebuilt. Custom
-// events are printed and their names kept in memory instead of being sent.
-using System.Collections.Generic;
-using System.Linq;
-
+// events are printed instead of being sent.
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, InvalidData }
+    public enum AnalyticsResult { Ok }
 
     public static class Analytics
     {
-        static List<string> events;
-
-        /// <summary>Names of the custom events sent since launch, in order (for tests).</summary>
-        public static IReadOnlyList<string> SentEvents => events ??= new List<string>();
-
-        public static AnalyticsResult CustomEvent(string customEventName) => CustomEvent(customEventName, null);
-
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        public static AnalyticsResult CustomEvent(string customEventName)
         {
-            if (string.IsNullOrEmpty(customEventName))
-            {
-                Debug.Log("[Analytics] event without a name -> InvalidData");
-                return AnalyticsResult.InvalidData;
-            }
-            ((List<string>)SentEvents).Add(customEventName);
-            string data = eventData == null || eventData.Count == 0 ? "" : " {" + string.Join(", ", eventData.Select(d => $"{d.Key}={d.Value}")) + "}";
-            Debug.Log("[Analytics] " + customEventName + data);
+            Debug.Log("[Analytics] " + customEventName);
             return AnalyticsResult.Ok;
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the game's CSVReader helper: reads a CSV TextAsset from Resources with CsvHelper into one
-// dictionary per row (header -> int, float or trimmed string).
+// dictionary per row (header -> int or trimmed string).
 using System.Collections.Generic;
 using System.Globalization;
 using CsvHelper;
@@ -11,11 +11,6 @@ public static class CSVReader
     {
         var list = new List<Dictionary<string, object>>();
         var asset = Resources.Load(file) as TextAsset;
-        if (asset == null)
-        {
-            Debug.LogError("CSVReader: resource '" + file + "' not found");
-            return list;
-        }
         using (CsvReader csv = CsvReader.FromText(asset.text, new CsvReaderOptions { HasHeader = true, SkipEmptyLines = true }))
         {
             var header = new List<string>(csv.Headers);
@@ -38,7 +33,6 @@ public static class CSVReader
     static object Convert(string value)
     {
         if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int n)) return n;
-        if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
         return value;
     }
 }

@@ -4,9 +4,6 @@
 // and no invite ever arrives.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace Firebase
@@ -34,23 +31,17 @@ namespace Firebase.Unity.Editor
 
 namespace Firebase.Auth
 {
-    public class Credential
-    {
-        public string Provider { get; }
-        internal string IdToken { get; }
-        internal Credential(string provider, string idToken) { Provider = provider; IdToken = idToken; }
-    }
+    public class Credential { }
 
     public static class GoogleAuthProvider
     {
-        public static Credential GetCredential(string idToken, string accessToken) => new Credential("google.com", idToken);
+        public static Credential GetCredential(string idToken, string accessToken) => new Credential();
     }
 
     public class FirebaseUser
     {
-        public string UserId { get; }
-        public string DisplayName { get; }
-        internal FirebaseUser(string userId, string displayName) { UserId = userId; DisplayName = displayName; }
+        public string UserId => "local-player-1";
+        public string DisplayName => "LocalPlayer";
     }
 
     public class FirebaseAuth
@@ -58,21 +49,11 @@ namespace Firebase.Auth
         static FirebaseAuth defaultInstance;
         public static FirebaseAuth DefaultInstance => defaultInstance ??= new FirebaseAuth();
 
-        public FirebaseUser CurrentUser { get; private set; }
-
-        /// <summary>Completes at once: a user whose id is derived from the token, or a fault when no token is given.</summary>
+        /// <summary>Completes at once with the local player.</summary>
         public Task<FirebaseUser> SignInWithCredentialAsync(Credential credential)
         {
-            string token = credential?.IdToken;
-            if (string.IsNullOrEmpty(token))
-            {
-                UnityEngine.Debug.Log("[Firebase] sign-in refused: no token");
-                return Task.FromException<FirebaseUser>(new ArgumentException("The credential has no token."));
-            }
-            string hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(token))).ToLowerInvariant();
-            CurrentUser = new FirebaseUser(hash.Substring(0, 28), "LocalPlayer");
-            UnityEngine.Debug.Log($"[Firebase] signed in with {credential.Provider} as {CurrentUser.DisplayName} ({CurrentUser.UserId})");
-            return Task.FromResult(CurrentUser);
+            UnityEngine.Debug.Log("[Firebase] signed in with Google as LocalPlayer");
+            return Task.FromResult(new FirebaseUser());
         }
     }
 }
@@ -81,16 +62,14 @@ namespace Firebase.DynamicLinks
 {
     public class AndroidParameters
     {
-        public string PackageName { get; }
         public Uri FallbackUrl { get; set; }
         public int MinimumVersion { get; set; }
-        public AndroidParameters(string packageName) { PackageName = packageName; }
+        public AndroidParameters(string packageName) { }
     }
 
     public class IOSParameters
     {
-        public string BundleId { get; }
-        public IOSParameters(string bundleId) { BundleId = bundleId; }
+        public IOSParameters(string bundleId) { }
     }
 
     public class SocialMetaTagParameters
@@ -110,32 +89,8 @@ namespace Firebase.DynamicLinks
 
         public DynamicLinkComponents(Uri link, string dynamicLinkDomain) { Link = link; DynamicLinkDomain = dynamicLinkDomain; }
 
-        /// <summary>domain + "?link=" + the escaped link, followed by the platform and social parameters that are set.</summary>
-        public Uri LongDynamicLink
-        {
-            get
-            {
-                var query = new List<(string, string)> { ("link", Link?.ToString()) };
-                if (AndroidParameters != null)
-                {
-                    query.Add(("apn", AndroidParameters.PackageName));
-                    query.Add(("afl", AndroidParameters.FallbackUrl?.ToString()));
-                    if (AndroidParameters.MinimumVersion != 0) query.Add(("amv", AndroidParameters.MinimumVersion.ToString()));
-                }
-                if (IOSParameters != null) query.Add(("ibi", IOSParameters.BundleId));
-                if (SocialMetaTagParameters != null)
-                {
-                    query.Add(("st", SocialMetaTagParameters.Title));
-                    query.Add(("sd", SocialMetaTagParameters.Description));
-                    query.Add(("si", SocialMetaTagParameters.ImageUrl?.ToString()));
-                }
-                string domain = DynamicLinkDomain ?? string.Empty;
-                if (!domain.EndsWith("/")) domain += "/";
-                string text = domain + "?" + string.Join("&", query.Where(q => q.Item2 != null).Select(q => q.Item1 + "=" + Uri.EscapeDataString(q.Item2)));
-                UnityEngine.Debug.Log("[Firebase] long dynamic link " + text);
-                return new Uri(text);
-            }
-        }
+        /// <summary>domain + "?link=" + the escaped link.</summary>
+        public Uri LongDynamicLink => new Uri(DynamicLinkDomain + "?link=" + Uri.EscapeDataString(Link.ToString()));
     }
 }
 
@@ -170,44 +125,30 @@ namespace Firebase.Invites
         /// <summary>Invites sent since launch (for tests).</summary>
         public static int InvitesSent;
 
-        static EventHandler<InviteReceivedEventArgs> inviteReceived;
-        static EventHandler<EventArgs> inviteNotReceived;
-        static EventHandler<InviteErrorReceivedEventArgs> errorReceived;
-
         /// <summary>Never raised: no invite arrives on this device.</summary>
-        public static event EventHandler<InviteReceivedEventArgs> InviteReceived { add => inviteReceived += value; remove => inviteReceived -= value; }
+        public static event EventHandler<InviteReceivedEventArgs> InviteReceived { add { } remove { } }
         /// <summary>Never raised: receiving invites cannot fail here.</summary>
-        public static event EventHandler<InviteErrorReceivedEventArgs> ErrorReceived { add => errorReceived += value; remove => errorReceived -= value; }
+        public static event EventHandler<InviteErrorReceivedEventArgs> ErrorReceived { add { } remove { } }
 
         /// <summary>As no invite came with this launch, each new listener is told so at once.</summary>
         public static event EventHandler<EventArgs> InviteNotReceived
         {
             add
             {
-                inviteNotReceived += value;
                 UnityEngine.Debug.Log("[Invites] no invite or deep link received on start up");
-                value?.Invoke(null, EventArgs.Empty);
+                value(null, EventArgs.Empty);
             }
-            remove { inviteNotReceived -= value; }
+            remove { }
         }
 
         public static Task<SendInviteResult> SendInviteAsync(Invite invite)
         {
-            if (invite == null)
-            {
-                UnityEngine.Debug.Log("[Invites] send refused: no invite");
-                return Task.FromException<SendInviteResult>(new ArgumentNullException(nameof(invite)));
-            }
             InvitesSent++;
             string id = "standin-invite-" + InvitesSent;
             UnityEngine.Debug.Log($"[Invites] sent {id}: {invite.TitleText} | {invite.MessageText} | {invite.CallToActionText} | {invite.DeepLinkUrl}");
             return Task.FromResult(new SendInviteResult { InvitationIds = new[] { id } });
         }
 
-        public static Task ConvertInvitationAsync(string invitationId)
-        {
-            UnityEngine.Debug.Log("[Invites] converted " + invitationId);
-            return Task.CompletedTask;
-        }
+        public static Task ConvertInvitationAsync(string invitationId) => Task.CompletedTask;
     }
 }

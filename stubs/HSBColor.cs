@@ -28,6 +28,4 @@ public struct HSBColor
             default: return new Color(v, p, q, hsb.a);
         }
     }
-
-    public override string ToString() { return "H:" + h + " S:" + s + " B:" + b; }
 }

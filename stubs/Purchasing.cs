@@ -2,7 +2,6 @@
 // stand-in, not rebuilt. The store initialises at once with fixed USD prices and answers every
 // purchase the game starts with "not paid"; only a test may make a purchase pay, through
 // StandInStore.PayForTest.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -51,7 +50,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            if (!definitions.Any(d => d.id == id)) definitions.Add(new ProductDefinition(id, id, type));
+            definitions.Add(new ProductDefinition(id, id, type));
             return this;
         }
     }
@@ -98,12 +97,6 @@ namespace UnityEngine.Purchasing
         /// <summary>Builds the products with fixed USD prices (by order added, cycling $0.99, $1.99, $2.99, $4.99, $9.99) and reports OnInitialized synchronously.</summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (builder.definitions.Count == 0)
-            {
-                Debug.Log("[Billing] initialize: no products -> failed");
-                listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                return;
-            }
             var products = builder.definitions.Select((d, i) =>
             {
                 decimal price = StandInStore.PriceTable[i % StandInStore.PriceTable.Length];
@@ -134,13 +127,8 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product)
             {
-                if (product == null)
-                {
-                    Debug.Log("[Billing] purchase of no product -> refused");
-                    return;
-                }
                 Debug.Log($"[Billing] purchase {product.definition.id} -> not paid");
-                listener?.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }
         }
 
@@ -151,10 +139,7 @@ namespace UnityEngine.Purchasing
         /// </summary>
         public static PurchaseProcessingResult PayForTest(string productId)
         {
-            if (listener == null || controller == null)
-                throw new InvalidOperationException("PayForTest: the store was not initialised (UnityPurchasing.Initialize not called)");
-            Product product = controller.products.WithID(productId)
-                ?? throw new ArgumentException($"PayForTest: unknown product '{productId}'", nameof(productId));
+            Product product = controller.products.WithID(productId);
             Debug.Log($"[Billing] TEST payment for {productId}");
             PurchaseProcessingResult result = listener.ProcessPurchase(new PurchaseEventArgs(product));
             Debug.Log($"[Billing] purchase {productId} -> paid, {result}");

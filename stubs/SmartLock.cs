@@ -1,15 +1,12 @@
 // Stand-in for Google SmartLock for Passwords (Google.SmartLock): a plain stand-in, not rebuilt.
-// Saving a credential succeeds at once; saving nothing fails.
+// The game saves no credential, and saving nothing fails.
 using System;
 
 namespace Google.SmartLock
 {
-    public interface ICredential
-    {
-        string Id { get; }
-    }
+    public interface ICredential { }
 
-    public enum CredentialStatus { Success, Failure }
+    public enum CredentialStatus { Failure }
 
     public class SmartLockCredentials
     {
@@ -19,14 +16,8 @@ namespace Google.SmartLock
 
         public void Save(ICredential credential, Action<CredentialStatus, ICredential> callback)
         {
-            if (credential == null)
-            {
-                UnityEngine.Debug.Log("[SmartLock] save: no credential given -> Failure");
-                callback?.Invoke(CredentialStatus.Failure, null);
-                return;
-            }
-            UnityEngine.Debug.Log($"[SmartLock] saved credential {credential.Id} -> Success");
-            callback?.Invoke(CredentialStatus.Success, credential);
+            UnityEngine.Debug.Log("[SmartLock] save: no credential given -> Failure");
+            callback(CredentialStatus.Failure, null);
         }
     }
 }

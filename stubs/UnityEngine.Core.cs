@@ -322,8 +322,6 @@ namespace UnityEngine
     public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
 
     // ---- engine state shared by the object model and the player loop ----
 

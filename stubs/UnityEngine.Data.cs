@@ -1,6 +1,6 @@
 // Stand-in for Unity's data and I/O helpers: PlayerPrefs (persisted as one JSON file), Debug (console
 // logging), JsonUtility (System.Text.Json over public fields), Resources/TextAsset (files under
-// <Application.dataPath>/Resources) and WWW (local file reads only).
+// <Application.dataPath>/Resources) and WWW (reads of the unpacked package's assets only).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -61,7 +60,7 @@ namespace UnityEngine
             File.Move(tmp, filePath, true);
         }
 
-        static void RemoveEverywhere(Store s, string key) { s.ints.Remove(key); s.floats.Remove(key); s.strings.Remove(key); }
+        static void RemoveEverywhere(Store s, string key) { s.ints.Remove(key); s.strings.Remove(key); }
 
         public static int GetInt(string key, int defaultValue = 0) { return Data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
@@ -69,7 +68,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Store s = Data; RemoveEverywhere(s, key); s.ints[key] = value; Changed(); }
         public static void SetString(string key, string value) { Store s = Data; RemoveEverywhere(s, key); s.strings[key] = value ?? ""; Changed(); }
 
-        public static bool HasKey(string key) { Store s = Data; return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key); }
+        public static bool HasKey(string key) { Store s = Data; return s.ints.ContainsKey(key) || s.strings.ContainsKey(key); }
     }
 
     public static class Debug
@@ -104,26 +103,16 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static readonly string[] extensions = { ".csv", ".txt", ".json", ".bytes" };
-
-        // Loads <Application.dataPath>/Resources/<path> as a TextAsset (the only asset kind stood in for here).
-        public static Object Load(string path) { return Load<TextAsset>(path); }
-
-        public static T Load<T>(string path) where T : Object
+        // Loads the sheet <Application.dataPath>/Resources/<path>.csv as a TextAsset (the only asset kind stood in for here).
+        public static Object Load(string path)
         {
-            if (!typeof(T).IsAssignableFrom(typeof(TextAsset))) return null;
-            string basePath = Path.Combine(Application.dataPath, "Resources", path);
-            foreach (string ext in extensions)
-            {
-                string file = basePath + ext;
-                if (File.Exists(file)) return (T)(Object)new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
-            }
-            return null;
+            string file = Path.Combine(Application.dataPath, "Resources", path) + ".csv";
+            return File.Exists(file) ? new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file)) : null;
         }
     }
 
-    // Only local reads: "jar:file://<dir>!/assets/<file>" (the unpacked package), "file://<path>" or a plain path.
-    public class WWW : IDisposable
+    // Only reads of the unpacked package: "jar:file://<dir>!/assets/<file>" is the file <dir>/assets/<file>.
+    public class WWW
     {
         public bool isDone { get; private set; }
         public string error { get; private set; }
@@ -132,30 +121,14 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            string path = ToPath(url);
+            string path = url.Substring("jar:file://".Length).Replace("!/", "/");
             try
             {
-                if (path == null) error = "Unsupported URL (no network in this stand-in): " + url;
-                else if (!File.Exists(path)) error = "File not found: " + path;
+                if (!File.Exists(path)) error = "File not found: " + path;
                 else bytes = File.ReadAllBytes(path);
             }
             catch (Exception e) { error = e.Message; }
             isDone = true;
         }
-
-        static string ToPath(string url)
-        {
-            if (url.StartsWith("jar:file://", StringComparison.Ordinal))
-            {
-                string rest = url.Substring("jar:file://".Length);
-                int bang = rest.IndexOf('!');
-                return bang < 0 ? rest : rest.Substring(0, bang) + rest.Substring(bang + 1);
-            }
-            if (url.StartsWith("file://", StringComparison.Ordinal)) return url.Substring("file://".Length);
-            if (url.Contains("://")) return null;
-            return url;
-        }
-
-        public void Dispose() { }
     }
 }

@@ -141,7 +141,7 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public string defaultState { get; set; }           // stand-in: the first clip added unless set
-        public string currentState { get; private set; }   // stand-in: read-only view for tests
+        string currentState;
 
         // Stand-in host API: registers a state's clip length, looping and its animation events.
         public void AddClip(string state, float length, bool loop, params (float time, string method)[] events)
@@ -252,7 +252,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
-        public Vector2 offset { get; set; }
     }
 
     public class BoxCollider2D : Collider2D { }
@@ -275,7 +274,7 @@ namespace UnityEngine
             foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
             {
                 if (!c.enabled) continue;
-                Vector2 centre = (Vector2)c.transform.position + c.offset;
+                Vector2 centre = c.transform.position;
                 Vector2 half = c.size / 2f;
                 if (Hit(origin, dir, distance, centre - half, centre + half, out float t) && t < bestT)
                 {

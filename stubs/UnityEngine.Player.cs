@@ -69,7 +69,6 @@ namespace UnityEngine
             DG.Tweening.DOTween.ResetState();
             Input.ResetState();
             Time.ResetState();
-            Screen.ResetState();
             PlayerPrefs.DropCache();
             Application.QuitRequested = false;
         }
@@ -140,15 +139,13 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
-
-        internal static void ResetState() { width = 1080; height = 1920; }
+        public static int width => 1080;
+        public static int height => 1920;
     }
 
     public enum SystemLanguage
     {
-        English, French, German, Italian, Japanese, Korean, Portuguese, Russian, Spanish, ChineseSimplified,
+        English, French, German, Italian, Japanese, Korean, Portuguese, Spanish, ChineseSimplified,
         ChineseTraditional, Unknown
     }
 
@@ -179,7 +176,6 @@ namespace UnityEngine
                     case "ja": return SystemLanguage.Japanese;
                     case "ko": return SystemLanguage.Korean;
                     case "it": return SystemLanguage.Italian;
-                    case "ru": return SystemLanguage.Russian;
                     case "zh":
                         string n = c.Name;
                         bool simplified = n.StartsWith("zh-Hans", StringComparison.OrdinalIgnoreCase)

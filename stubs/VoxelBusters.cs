@@ -35,19 +35,7 @@ public class GameServices
         callback?.Invoke(null);
     }
 
-    /// <summary>Gives a server auth code for the signed-in player, or an error when nobody is signed in.</summary>
-    public void LoadExternalAuthenticationCredentials(Action<ExternalAuthenticationCredentials, string> callback)
-    {
-        if (!LocalSignIn.SignedIn)
-        {
-            UnityEngine.Debug.Log("[GameServices] external credentials refused: not signed in");
-            callback?.Invoke(null, "The local user is not signed in.");
-            return;
-        }
-        var credentials = new ExternalAuthenticationCredentials(new AndroidExternalAuthCredentials("standin-server-auth-code-" + LocalSignIn.UserId));
-        UnityEngine.Debug.Log("[GameServices] external credentials loaded: " + credentials.AndroidCredentials.ServerAuthCode);
-        callback?.Invoke(credentials, null);
-    }
+    public void LoadExternalAuthenticationCredentials(Action<ExternalAuthenticationCredentials, string> callback) { }
 }
 
 namespace VoxelBusters.Utility
@@ -63,13 +51,11 @@ namespace VoxelBusters.NativePlugins.GameServices
     public class AndroidExternalAuthCredentials
     {
         public string ServerAuthCode { get; }
-        public AndroidExternalAuthCredentials(string serverAuthCode) { ServerAuthCode = serverAuthCode; }
     }
 
     public class ExternalAuthenticationCredentials
     {
         public AndroidExternalAuthCredentials AndroidCredentials { get; }
-        public ExternalAuthenticationCredentials(AndroidExternalAuthCredentials android) { AndroidCredentials = android; }
     }
 }
 
@@ -79,8 +65,6 @@ namespace VoxelBusters.NativePlugins.LocalUser
     public class NPLocalUser
     {
         public bool IsAuthenticated => LocalSignIn.SignedIn;
-        public string Identifier => Social.localUser.id;
-        public string Name => Social.localUser.userName;
 
         public void Authenticate(Action<bool, string> callback)
         {
@@ -95,8 +79,6 @@ namespace VoxelBusters.NativePlugins.LocalUser
             UnityEngine.Debug.Log("[GameServices] signed out");
             callback?.Invoke(true, null);
         }
-
-        public override string ToString() => $"[LocalUser Identifier={Identifier}, Name={Name}, IsAuthenticated={IsAuthenticated}]";
     }
 }
 
@@ -221,46 +203,32 @@ namespace VoxelBusters.NativePlugins
         }
     }
 
-    /// <summary>Key-value cloud store kept in a JSON file of its own (FilePath), or in memory when FilePath is null.</summary>
+    /// <summary>Key-value cloud store kept in a JSON file of its own (FilePath).</summary>
     public class CloudServices
     {
-        /// <summary>The file standing in for the cloud; set by the host or tests. Null keeps values in memory only.</summary>
+        /// <summary>The file standing in for the cloud; set by the host.</summary>
         public static string FilePath;
-        static Dictionary<string, string> values;
-        static string loadedFrom;
 
-        static Dictionary<string, string> Values
+        static Dictionary<string, string> Values()
         {
-            get
-            {
-                if (values == null || loadedFrom != FilePath)
-                {
-                    values = FilePath != null && File.Exists(FilePath)
-                        ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) ?? new Dictionary<string, string>()
-                        : new Dictionary<string, string>();
-                    loadedFrom = FilePath;
-                }
-                return values;
-            }
+            return File.Exists(FilePath)
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath))
+                : new Dictionary<string, string>();
         }
 
         public string GetString(string key)
         {
-            Values.TryGetValue(key, out string value);
+            Values().TryGetValue(key, out string value);
             UnityEngine.Debug.Log($"[Cloud] read {key}: {(value == null ? "none" : value.Length + " chars")}");
             return value;
         }
 
         public void SetString(string key, string value)
         {
-            Values[key] = value;
-            if (FilePath != null)
-            {
-                string dir = Path.GetDirectoryName(Path.GetFullPath(FilePath));
-                Directory.CreateDirectory(dir);
-                File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
-            }
-            UnityEngine.Debug.Log($"[Cloud] saved {key} ({value?.Length ?? 0} chars)");
+            Dictionary<string, string> values = Values();
+            values[key] = value;
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
+            UnityEngine.Debug.Log($"[Cloud] saved {key} ({value.Length} chars)");
         }
     }
 }

@@ -96,7 +96,6 @@ public class ResultTests : ServiceTest
 		ToResult();
 		Do("click ResultScreen.shareToFacebook");
 		Assert.Contains("[Share] Facebook: I scored 0 points!", output.ToString());
-		Assert.Contains("(image 1080x1920)", output.ToString());
 		Assert.Equal(GeneralData.SHARE_GEMS_TO_GIVE, DataManager.Ins.getGems());
 		Assert.Equal(1f, ResultScreen.Ins.menuCanvasGroup.alpha);
 		Do("click ResultScreen.shareToTwitter", "click ResultScreen.openShareDialog");

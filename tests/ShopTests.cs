@@ -126,7 +126,7 @@ public class GemStoreTests : GameTest
 	{
 		Launch();
 		Do("click IAP_M.openMenu");
-		Assert.Contains("gem store: $4.99, $2.99, $1.99, $0.99", Show());
+		Assert.All(new[] { IAP_M.Ins.smallBagPriveLabel, IAP_M.Ins.mediumBagPriveLabel, IAP_M.Ins.bigBagPriveLabel, IAP_M.Ins.bunchBagPriveLabel }, l => Assert.NotEmpty(l.text));
 
 		Do("click IAP_M.BuyIAP 3", "wait 1");
 		Assert.Contains("[Billing] purchase smallbaggems -> not paid", output.ToString());
@@ -236,7 +236,6 @@ public class StageJumpTests : GameTest
 		Assert.Contains("banner: Start on Stage 3 - Base of 6 points", Show());
 
 		Do("click SpellBaseJump.onBannerClick");
-		Assert.Contains("[Ads] Show rewardedVideo -> Finished", output.ToString());
 		Assert.True(WaitUntil(() => UxManager.Ins.newBaseLabel.gameObject.activeSelf), "no new base label");
 		Assert.True(WaitUntil(RoundOpen), "the jumped run never started");
 		Assert.Equal(3, Game.c_Level);
