@@ -150,17 +150,17 @@ public class Card : MonoBehaviour
 		mAnim.enabled = false;
 		mSpriteR.sprite = cardSprite;
 
-		LevelManager.Ins.setShapeToDraw ();
-		LevelManager.Ins.checkTutorial ();
-
-		// The shape must be chosen by setShapeToDraw before its nodes are sent to the card.
-		CardsManager.Ins.setCardSpeel (LevelManager.Ins.mValidNodes);
-
 		if (wasSsActive) 
 		{
 			wasSsActive = false;
 			clearSpell();
 		}
+
+		LevelManager.Ins.setShapeToDraw ();
+		LevelManager.Ins.checkTutorial ();
+
+		// The shape must be chosen by setShapeToDraw before its nodes are sent to the card.
+		CardsManager.Ins.setCardSpeel (LevelManager.Ins.mValidNodes);
 	}
 
 	public void setNormalCard()

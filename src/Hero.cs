@@ -89,8 +89,9 @@ public class Hero : MonoBehaviour
             LevelManager.Ins.showSetParticles();
         }
 
-        // The tutorial freeze also stops the costume so the two stay in step.
-        if (TutorialManager.Ins.tutoBlockAnims)
+        // The tutorial freeze and the continue offer (pauseAnimation) also stop the costume so the
+        // two stay in step.
+        if (TutorialManager.Ins.tutoBlockAnims || Continue.Ins.continueMenu.activeSelf)
         {
             mAnimator.speed = 0;
             mSetAdmin.setAnimSpeed(0);
@@ -306,6 +307,7 @@ public class Hero : MonoBehaviour
             setDeadStatus(true);
             grave.SetActive(true);
             mSetAdmin.hideSet();
+            LevelManager.Ins.hideSetParticles();
             SoundFX.Ins.Play(SoundFX.Ins.graveSnd);
         }
        
@@ -334,6 +336,7 @@ public class Hero : MonoBehaviour
     public void pauseAnimation()
     {
         mAnimator.speed = 0;
+        mSetAdmin.setAnimSpeed(0);
     }
 
     public void callResult()

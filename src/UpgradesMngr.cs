@@ -108,9 +108,9 @@ public class UpgradesMngr : MonoBehaviour {
         // Called after mCost is set, so the price label shows this level's cost.
         selectUpgrade(mUpgradeSelected);
 
-        // Snaps the alpha to 1 and then fades it to 0 over 0.4 s.
-        upgradesMenuCanvasGroup.DOFade(1, 0);
-        upgradesMenuCanvasGroup.DOFade(0, 0.4f);
+        // Snaps the alpha to 0 and then fades it to 1 over 0.4 s.
+        upgradesMenuCanvasGroup.DOFade(0, 0);
+        upgradesMenuCanvasGroup.DOFade(1, 0.4f);
 
         if (UnityAds_M.Ins.isAvailable())
         {
@@ -290,7 +290,7 @@ public class UpgradesMngr : MonoBehaviour {
 
     public void goldAnimCompleted()
     {
-        LootManager.Ins.isIncrementingGold = true;
+        LootManager.Ins.isIncrementingGold = false;
         onPayComplete();
     }
 }

@@ -91,6 +91,7 @@ public class UxManager : MonoBehaviour {
 		CancelInvoke("exitSsLabel");
 		CancelInvoke("deactivateBestScoreLabel");
 		CancelInvoke("enterNewSpellArea");
+		CancelInvoke("dangerLabelFadeOut");
 
 		bestScoreLabel.gameObject.SetActive(false);
 		ssLabel.gameObject.SetActive(false);
@@ -138,7 +139,8 @@ public class UxManager : MonoBehaviour {
 		.SetEase(Ease.Linear).OnComplete(ssLabelWaitToExit);
 
 		// Enter, hold and exit take 2 s in all, so by 3.5 s the label is normally hidden already.
-		// This timer covers the case where it is not.
+		// This timer covers the case where it is not; an earlier soul strike's timer is dropped.
+		CancelInvoke("endSsLabel");
 		Invoke("endSsLabel", 3.5f);
 	}
 

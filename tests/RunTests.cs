@@ -57,6 +57,9 @@ public class RunTests : GameTest
 
 		Assert.True(WaitUntil(() => Continue.Ins.continueMenu.activeSelf, 20f), "no continue popup");
 		Assert.Equal(0, hero.life);
+		Do("wait 0.1");
+		Assert.Equal(0f, hero.mAnimator.speed);
+		Assert.All(hero.mSetAdmin.setListAnim, a => Assert.Equal(0f, a.speed));
 		Assert.Equal(enemy.totalLife, enemy.life);
 		NoErrors();
 	}

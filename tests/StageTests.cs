@@ -35,6 +35,8 @@ public class StageTests : GameTest
 		Assert.True(WaitUntil(() => LevelProgression.Ins.menu.activeSelf && LevelProgression.Ins.canvasMenu.alpha == 1f, 5f), "no stage popup");
 		Do("click LevelProgression.onPlayClick");
 		Assert.True(WaitUntil(() => UpgradesMngr.Ins.upgradesMenu.activeSelf, 2f), "no upgrades menu");
+		Do("wait 0.5");
+		Assert.Equal(1f, UpgradesMngr.Ins.upgradesMenuCanvasGroup.alpha);
 	}
 
 	/// <summary>
@@ -184,6 +186,19 @@ public class StageTests : GameTest
 	}
 
 	[Fact]
+	public void LeavingTheRunInTheDangerLabelsHoldCallsNoBossInTheMenu()
+	{
+		Launch();
+		StartRun();
+		LevelManager.Ins.enemyCount = 1;
+		KillEnemy();
+		Assert.True(WaitUntil(() => UxManager.Ins.dangerLabel.gameObject.activeSelf, 5f), "no danger label");
+		Do("wait 0.42", "click PauseManager.pauseGame", "click PauseManager.onExitClick", "answer Yes", "wait 6");
+		Assert.False(BossManager.Ins.isBossActive, "the boss came in the menu");
+		NoErrors();
+	}
+
+	[Fact]
 	public void TheBossDefenceFilledInTimeSavesTheHeroAndFailedLetsTheBossStrike()
 	{
 		Launch();
@@ -218,7 +233,7 @@ public class StageTests : GameTest
 	[InlineData(false)]
 	public void WithNoHeartLeftTheTapToReviveBarSavesTheHeroOrLeavesTheContinuePopup(bool _fill)
 	{
-		Launch();
+		Launch(("WitchHat", "010"), ("WitchRobe", "010"), ("WitchShirt", "010"));
 		StartRun();
 		GeneralData.TAP_TO_REVIVE_APPEAR_RATE = 101;
 		Hero hero = LevelManager.Ins.CurrentHero;
@@ -235,8 +250,10 @@ public class StageTests : GameTest
 		else
 		{
 			Assert.True(WaitUntil(() => Continue.Ins.continueMenu.activeSelf, 6f), "no continue popup");
+			Assert.True(LevelManager.Ins.silverParticles.activeSelf);
 			Do("click Continue.close", "wait 2");
 			Assert.True(hero.grave.activeSelf);
+			Assert.False(LevelManager.Ins.silverParticles.activeSelf, "the set's particles stay over the grave");
 			Assert.False(Defence_M.Ins.tapButton.activeSelf);
 		}
 		NoErrors();
@@ -281,6 +298,7 @@ public class StageTests : GameTest
 		Assert.True(WaitUntil(() => !LevelManager.Ins.currentEnemy.isGoingToPos, 1f));
 		Assert.InRange(Time.time - walk, 0.3f, 0.5f);
 
+		card.wasSsActive = true;
 		Assert.True(WaitUntil(() => !SSManager.Ins.isActive(), 6f), "the soul strike never drained");
 		Assert.InRange(Time.time - start, 4.9f, 5.1f);
 		Assert.True(WaitUntil(() => RoundOpen() && card.lineR.positionCount > 0, 2f), "no normal spell after the soul strike");
