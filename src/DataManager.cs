@@ -221,7 +221,7 @@ public class DataManager : MonoBehaviour {
 
 		// General
 
-		cloudSaveKeyList.Add (UNLOCK_NOTIF_BLOCK);
+		cloudSaveDictionary.Add (UNLOCK_NOTIF_BLOCK, 0);
 
 		createCloudSaveString ();
 		createCloudSaveString ();

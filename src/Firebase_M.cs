@@ -32,6 +32,12 @@ public class Firebase_M : MonoBehaviour {
     FirebaseInvites.ErrorReceived += OnErrorReceived;
   }
 
+  void OnDestroy () {
+    FirebaseInvites.InviteReceived -= OnInviteReceived;
+    FirebaseInvites.InviteNotReceived -= OnInviteNotReceived;
+    FirebaseInvites.ErrorReceived -= OnErrorReceived;
+  }
+
   void Update(){
   }
 
@@ -79,10 +85,10 @@ public class Firebase_M : MonoBehaviour {
    public void createDynamicLink(){
    		Debug_M.Log("createDynamicLink 1");
 
-	    // The invitedby query carries the signed-in user's id, so loginWithGoogle must have
-	    // succeeded first; currentUser is assigned nowhere else.
+	    // The invitedby query carries the signed-in user's id; before loginWithGoogle has
+	    // succeeded (currentUser is assigned nowhere else) the link goes without it.
 	    var components = new DynamicLinkComponents(
-	      new System.Uri("https://play.google.com/store/?invitedby=" + currentUser.UserId),
+	      new System.Uri("https://play.google.com/store/" + (currentUser != null ? "?invitedby=" + currentUser.UserId : "")),
 	      "https://YOUR-LINK-DOMAIN.app.goo.gl/"
 	    )
 	    {

@@ -46,22 +46,26 @@ public class LocalizationManager : MonoBehaviour {
 		WWW www = new WWW(filePath);
 		yield return www;
 
-		// A load error is only logged; parsing still runs on whatever text came back.
+		// A load error is logged and nothing is parsed: the labels keep the text they have.
 		if(!string.IsNullOrEmpty(www.error)){
             Debug.LogError("Can't read");
+            www.Dispose();
+            yield break;
         }
 
         filePath = www.text;
+        www.Dispose();
         parseData(filePath);
 		isReady = true;
 		LocalizationLabels.Ins.setLabelsText();
 	}
 
 	/// <summary>
-	/// Replaces the dictionary before loading, so GetLocalizedValue sees an empty table until the
-	/// coroutine finishes.
+	/// Stops a load still running and replaces the dictionary before loading, so GetLocalizedValue
+	/// sees an empty table until the coroutine finishes.
 	/// </summary>
 	public void LoadLocalizedText(string fileName){
+		StopAllCoroutines();
 		localizedText = new Dictionary<string, string>();
 		StartCoroutine(loadFileAndroid(fileName));
 	}

@@ -13,7 +13,7 @@ public class MusicManager : MonoBehaviour
 	[Header ("Tracks List B")]
 	public List<AudioSource> trackListB;
 
-	List<AudioSource> trackList;
+	List<AudioSource> trackList = new List<AudioSource>();
 	float fadeTime = 0.6f;
 	float loopTime = 13.7f;
 

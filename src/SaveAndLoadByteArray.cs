@@ -77,11 +77,15 @@ public class SaveAndLoadByteArray : MonoBehaviour
         byte[] newByteArray;
         string fulfill = string.Empty;
 
-        // Missing key gives 0, so fulfill stays empty for the parse.
+        // Missing key gives 0, so fulfill stays empty and nothing is parsed.
         int maxSize = PlayerPrefs.GetInt(key + "size");
         for (int i = 0; i <= maxSize - 1; i++)
         {
             fulfill = fulfill + PlayerPrefs.GetString(key + i);
+        }
+        if (fulfill == string.Empty)
+        {
+            return new byte[0];
         }
 
         XDocument loadedData = XDocument.Parse(fulfill);

@@ -42,6 +42,7 @@ public class UnityAds_M : MonoBehaviour
     public bool goingToMainMenuActivated;
 
     public InterstitialAd interstitial;
+    string AdUnitId;
 
     void Awake()
     {
@@ -51,7 +52,7 @@ public class UnityAds_M : MonoBehaviour
     void Start()
     {
         string AppId = "YOUR_ADMOB_APP_ID";
-        string AdUnitId = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
+        AdUnitId = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
 
         //##   GLOBAL INIT   ##
         StartCoroutine(initializeUnityAds());
@@ -81,7 +82,7 @@ public class UnityAds_M : MonoBehaviour
 
     /// <summary>
     /// Skips a new request while an ad is already loaded. The close handler clears the flag and
-    /// then calls this to fetch the next one.
+    /// then calls this to fetch the next one; showInterstitial calls it when none has loaded.
     /// </summary>
     public void checkInterstitialAvailability() {
 
@@ -125,6 +126,8 @@ public class UnityAds_M : MonoBehaviour
             {
                 checkIfGoingToMainMenu();
                 Debug.Log("Interstitial dont loaded");
+                // A load that failed is requested again, for the next time.
+                checkInterstitialAvailability();
                 return;
             }
             else if (interstitial.IsLoaded())
@@ -225,6 +228,13 @@ public class UnityAds_M : MonoBehaviour
     {
         Debug_M.Log("HandleAdClosed event received");
         isInterstitialLoaded = false;
+        // An interstitial is used once: the next one is a new object.
+        interstitial.Destroy();
+        interstitial = new InterstitialAd(AdUnitId);
+        interstitial.OnAdLoaded += HandleOnAdLoaded;
+        interstitial.OnAdFailedToLoad += HandleOnAdFailedToLoad;
+        interstitial.OnAdOpening += HandleOnAdOpened;
+        interstitial.OnAdClosed += HandleOnAdClosed;
         checkInterstitialAvailability();
         checkIfGoingToMainMenu();
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity Ads SDK (UnityEngine.Advertisements) and the Google Mobile Ads SDK
 // (GoogleMobileAds.Api): a plain stand-in, not rebuilt. A rewarded video is ready at once and
-// reports Finished; an interstitial loads on the next frame and closes as soon as it has been shown.
+// reports Finished; an interstitial loads on the next frame (or fails, when a test asks), closes as
+// soon as it has been shown, and is used once.
 using System;
 using DG.Tweening;
 
@@ -56,9 +57,11 @@ namespace GoogleMobileAds.Api
     {
         /// <summary>Interstitials shown since launch (for tests).</summary>
         public static int InterstitialsShown;
+        /// <summary>The next load to end fails (for tests).</summary>
+        public static bool FailNextLoad;
 
         readonly string adUnitId;
-        bool loaded;
+        bool loaded, shown;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -72,7 +75,13 @@ namespace GoogleMobileAds.Api
             // The SDK loads in the background: the ad is ready, and OnAdLoaded raised, on a later frame.
             DOTween.To(() => 0f, x => { }, 1f, 0f).SetUpdate(true).OnComplete(() =>
             {
-                if (loaded) return;
+                if (loaded || shown) return;
+                if (FailNextLoad)
+                {
+                    FailNextLoad = false;
+                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                    return;
+                }
                 loaded = true;
                 UnityEngine.Debug.Log($"[Ads] Interstitial {adUnitId} loaded");
                 OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -81,14 +90,17 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() => loaded;
 
-        /// <summary>Opens and closes at once; the ad is used up before the close handlers run, so they may load the next one.</summary>
+        /// <summary>Opens and closes at once; a shown ad loads no other.</summary>
         public void Show()
         {
             loaded = false;
+            shown = true;
             InterstitialsShown++;
             UnityEngine.Debug.Log("[Ads] Interstitial shown");
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy() => UnityEngine.Debug.Log("[Ads] Interstitial destroyed");
     }
 }

@@ -257,6 +257,7 @@ namespace UnityEngine
             }
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null));
         }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     // ---- coroutines ----

@@ -112,7 +112,7 @@ namespace UnityEngine
     }
 
     // Only reads of the unpacked package: "jar:file://<dir>!/assets/<file>" is the file <dir>/assets/<file>.
-    public class WWW
+    public class WWW : IDisposable
     {
         public bool isDone { get; private set; }
         public string error { get; private set; }
@@ -130,5 +130,7 @@ namespace UnityEngine
             catch (Exception e) { error = e.Message; }
             isDone = true;
         }
+
+        public void Dispose() { }
     }
 }

@@ -54,6 +54,11 @@ public class MenuTests : GameTest
 		}
 		Assert.Equal(9, new System.Collections.Generic.HashSet<string>(seen).Count);
 		Assert.Equal("How to play", seen[8]);
+
+		// A language file that cannot be read leaves the labels as they are.
+		Application.dataPath = saveDir;
+		Do("click LangManager.onLangClick", "wait 0.1");
+		Assert.Equal("How to play", labels.howToPlay.text);
 		NoErrors();
 	}
 

@@ -268,7 +268,7 @@ public class ServiceTests : ServiceTest
 	}
 
 	[Fact]
-	public void TheInterstitialCounterShowsAtTheRateAndAVideoTakesItsPlaceAfterSeveral()
+	public void TheInterstitialCounterShowsAtTheRateANewAdFollowsEachShownOrFailedOneAndAVideoTakesItsPlaceAfterSeveral()
 	{
 		Launch();
 		UnityAds_M ads = UnityAds_M.Ins;
@@ -281,10 +281,12 @@ public class ServiceTests : ServiceTest
 		ads.increaseInterstitialCounter();
 		Assert.True(ads.canShowInterstitial());
 
+		InterstitialAd.FailNextLoad = true;
 		ads.showInterstitial();
 		Assert.Equal(1, InterstitialAd.InterstitialsShown);
 		Assert.Equal(0, PlayerPrefs.GetInt(DataManager.INTERSTITIALS_TO_COUNTER));
-		// Before the next ad has loaded nothing is shown and the count is kept.
+		// The next ad failed to load: nothing is shown, the count is kept and a new ad is asked for.
+		Player.Step();
 		PlayerPrefs.SetInt(DataManager.INTERSTITIALS_TO_COUNTER, GeneralData.INTER_APPEAR_RATE_MAX);
 		ads.showInterstitial();
 		Assert.Equal(1, InterstitialAd.InterstitialsShown);
