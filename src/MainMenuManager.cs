@@ -121,9 +121,8 @@ public class MainMenuManager : MonoBehaviour {
 		// restores.
 		if(Game.isIphoneX())
 		{
-			// A world position is written into localPosition here and in showMainMenu, while
-			// showGems writes it to position.
-			goldImage.localPosition = iPhoneXSetup.Ins.goldPosiPhoneX.position;
+			// A world position, so it is written to position here, in showMainMenu and in showGems.
+			goldImage.position = iPhoneXSetup.Ins.goldPosiPhoneX.position;
 		}
 		camIniPos = gameCam.position;
 		spellAreaIniPos = spellArea.position;
@@ -136,9 +135,8 @@ public class MainMenuManager : MonoBehaviour {
 		Vector3 tempPos = heroVerticalPos.position;
 		tempPos.x = statsObj.position.x;
 		tempPos.z = statsObj.position.z;
-		// statsObj is moved to the full heroVerticalPos position, so the x and z kept in tempPos
-		// are never applied.
-		statsObj.position = heroVerticalPos.position;
+		// statsObj takes only the height of heroVerticalPos and keeps its own x and z.
+		statsObj.position = tempPos;
 		leftArrowObj.position = leftArrowPos.position;
 		rightArrowObj.position = rightArrowPos.position;
 
@@ -294,11 +292,13 @@ public class MainMenuManager : MonoBehaviour {
 
 		InitAppodeal();
 
-		// currrentCredential is never assigned in this class, so it is still null when it is
-		// passed here.
-		SmartLockCredentials.Instance.Save(currrentCredential, (status, credential) => {
-         	Debug.Log($"Got Status: {status}: {credential}");
-     	});
+		// currrentCredential is never assigned in this class, so a null one is not passed to the save.
+		if(currrentCredential != null)
+		{
+			SmartLockCredentials.Instance.Save(currrentCredential, (status, credential) => {
+	         	Debug.Log($"Got Status: {status}: {credential}");
+	     	});
+		}
 	}
 
 	void ShowAlertDialogWithSingleButton() 
@@ -582,7 +582,7 @@ public class MainMenuManager : MonoBehaviour {
 		goldImage.localPosition = goldIniPos;
 		if(Game.isIphoneX())
 		{
-			goldImage.localPosition = iPhoneXSetup.Ins.goldPosiPhoneX.position;
+			goldImage.position = iPhoneXSetup.Ins.goldPosiPhoneX.position;
 		}
 		gameCam.position = camIniPos;
 		spellArea.position = spellAreaIniPos;
@@ -678,8 +678,8 @@ public class MainMenuManager : MonoBehaviour {
 		}
 		else if(_button == LocalizationManager.Ins.GetLocalizedValue(LocKeys.LATER))
 		{
-			// Later blocks the prompt the same way as yes does.
-			DataManager.Ins.saveIntValue(DataManager.RATE_BLOCK, 1);
+			// Later defers the prompt: the count starts over, as with no.
+			DataManager.Ins.saveIntValue(DataManager.RATE_TIMES_TO_SHOW, 0);
 		}
 
 	}
@@ -752,9 +752,8 @@ public class MainMenuManager : MonoBehaviour {
 		// saved profile.
 		DataManager.Ins.saveIntValue(DataManager.GOLD_TRANSFORMED, 1);
 		int goldAmount = DataManager.Ins.getIntValue(DataManager.Ins.goldKey);
-		// goldAmount / 3 is integer division, so the result is already truncated and Mathf.Round
-		// changes nothing; 10 gold gives 3 gems and 2 gold gives 0.
-		int gemAmount = (int)(Mathf.Round((goldAmount / 3)));
+		// A third of the gold, rounded: 10 gold gives 3 gems and 2 gold gives 1.
+		int gemAmount = (int)(Mathf.Round((goldAmount / 3f)));
 		DataManager.Ins.saveGems(gemAmount);
 		// Gold is stored as -1 and not 0; the check above treats any value at or below 0 as having
 		// nothing to convert.

@@ -71,6 +71,8 @@ public class StoryManager : MonoBehaviour
     public void skipStory()
     {
         SoundFX.Ins.PlayGuiSnd();    
+        // A running fade is stopped, so its OnComplete cannot turn the page or end the story again.
+        canvasGroupTweener.Kill( false );
 
         // With storyPart 0, skipping only plays the sound.
         if ( storyPart == 1 ) {

@@ -107,6 +107,7 @@ public class iPhoneXSetup : MonoBehaviour
         // Only position is copied here; scale, rotation and parenting of each element stay as they
         // are.
         ssBar.position = ssBariPhoneX.position;
+        coins.position = coinsiPhoneX.position;
         lifes.position = lifesiPhoneX.position;
         score.position = scoreiPhoneX.position;
 

@@ -178,8 +178,10 @@ public class MenuTests : GameTest
 		NoErrors();
 	}
 
-	[Fact]
-	public void TheOpeningStoryTurnsItsFourPagesThenTheStagePopup()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void TheOpeningStoryTurnsItsFourPagesThenTheStagePopup(bool _skipInTheLastFade)
 	{
 		Launch();
 		StoryManager story = StoryManager.Ins;
@@ -193,9 +195,13 @@ public class MenuTests : GameTest
 			Do("wait 2.7");
 			Assert.Equal(Loc(page), story.textUp.text);
 		}
-		Do("click StoryManager.onNextClick", "wait 2");
+		Do("click StoryManager.onNextClick", _skipInTheLastFade ? "click StoryManager.skipStory" : "wait 2");
 		Assert.False(story.storyMenu.activeSelf);
 		Assert.True(LevelProgression.Ins.menu.activeSelf);
+		// The popup comes once: its play starts the run and no late fade brings it back.
+		Do("wait 0.6", "click LevelProgression.onPlayClick");
+		Assert.True(WaitUntil(RoundOpen), "the run did not start");
+		Assert.False(LevelProgression.Ins.menu.activeSelf);
 		NoErrors();
 	}
 
@@ -248,7 +254,7 @@ public class MenuTests : GameTest
 	[Theory]
 	[InlineData("Yes", 1, true)]
 	[InlineData("No", 0, false)]
-	[InlineData("Later", 1, false)]
+	[InlineData("Later", 0, false)]
 	public void TheRateDialogComesOnTheFifthEntranceAndItsAnswerBlocksItOrRestartsTheCount(string _answer, int _blocked, bool _opensStore)
 	{
 		Launch((DataManager.RATE_TIMES_TO_SHOW, 3));
