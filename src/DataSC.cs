@@ -73,17 +73,17 @@ public class DataSC : MonoBehaviour {
 	{
 		// Hero numbers outside 1 to 4 keep the previous sheet name.
 		switch (Game.c_Hero) {
-		case 1:
+		case Game.H_WITCH:
 			sheetName = witchSheetName;
 			break;
-		case 2:
+		case Game.H_MAGE:
 			sheetName = mageSheetName;
 
 			break;
-		case 3: 
+		case Game.H_RACOON: 
 			sheetName = racoonSheetName; 
 			break;
-		case 4:
+		case Game.H_WHITE_WITCH:
 			sheetName = wwSheetName;
 
 			break;

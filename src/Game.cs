@@ -9,7 +9,7 @@ public class Game : MonoBehaviour
 	public const int H_WHITE_WITCH = 4;
 
 	public static int gameMode = 2;
-	public static int c_Hero = 1;
+	public static int c_Hero = H_WITCH;
 
 	public const string KEY_WITCH = "Witch";
 	public const string KEY_MAGE = "Mage";
@@ -81,7 +81,7 @@ public class Game : MonoBehaviour
 	/// <summary>
 	/// Holds one of S_MENUS, S_INGAME, S_PAUSE; starts in menus.
 	/// </summary>
-	public static int state = 1;
+	public static int state = S_MENUS;
 
 	public static int c_Base;
 	public static int c_Base_value = 4;

@@ -93,16 +93,16 @@ public class GameComplete_M : MonoBehaviour {
 
 		// c_Hero 1–4 maps to heroSprites 0–3; other values keep the previous sprite.
 		switch (Game.c_Hero) {
-		case 1:
+		case Game.H_WITCH:
 			heroImage.sprite = heroSprites [0];
 			break;
-		case 2:
+		case Game.H_MAGE:
 			heroImage.sprite = heroSprites [1];
 			break;
-		case 3:
+		case Game.H_RACOON:
 			heroImage.sprite = heroSprites [2];
 			break;
-		case 4:
+		case Game.H_WHITE_WITCH:
 			heroImage.sprite = heroSprites [3];
 			break;
 		}

@@ -122,7 +122,7 @@ public class IAP_M : MonoBehaviour, IStoreListener
 		{
 			returningString = m_StoreController.products.WithID(_id).metadata.localizedPriceString;
 
-			if(returningString.Contains("₩") || mLang == 8) 
+			if(returningString.Contains("₩") || mLang == Game.LANG_KOREAN) 
 			{
 				returningString = m_StoreController.products.WithID(_id).metadata.localizedPrice.ToString();
 			}
@@ -186,7 +186,7 @@ public class IAP_M : MonoBehaviour, IStoreListener
 			return;
 		}
 
-		Game.state = 1;
+		Game.state = Game.S_MENUS;
 		MainMenuManager.Ins.setGemLabel();
 		MainMenuManager.Ins.showGems();
 		wasOpenFromGame = true;
@@ -208,7 +208,7 @@ public class IAP_M : MonoBehaviour, IStoreListener
 		{
 			wasOpenFromGame = false;
 			Time.timeScale = 1.0f;
-			Game.state = 2;
+			Game.state = Game.S_INGAME;
 		}
 
 		iapMenu.SetActive(false);

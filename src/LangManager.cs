@@ -23,23 +23,23 @@ public class LangManager : MonoBehaviour {
 			// Indices must match the order of both flag lists and the changeLang switch: Japanese
 			// is 7 and Korean is 8. Unlisted languages leave iter at 0, which is English.
 			if (sysLang == SystemLanguage.English) {
-				iter = 0;
+				iter = Game.LANG_ENGLISH;
 			} else if (sysLang == SystemLanguage.Spanish) {
-				iter = 1;
+				iter = Game.LANG_SPANISH;
 			} else if (sysLang == SystemLanguage.Portuguese) {
-				iter = 2;
+				iter = Game.LANG_PORTUGUES;
 			} else if (sysLang == SystemLanguage.French) {
-				iter = 3;
+				iter = Game.LANG_FRANCAIS;
 			} else if (sysLang == SystemLanguage.German) {
-				iter = 4;
+				iter = Game.LANG_DEUTSCH;
 			} else if (sysLang == SystemLanguage.ChineseSimplified) {
-				iter = 5;
+				iter = Game.LANG_CHINESE_S;
 			} else if (sysLang == SystemLanguage.ChineseTraditional) {
-				iter = 6;
+				iter = Game.LANG_CHINESE_T;
 			} else if (sysLang == SystemLanguage.Korean) {
-				iter = 8;
+				iter = Game.LANG_KOREAN;
 			} else if (sysLang == SystemLanguage.Japanese) {
-				iter = 7;
+				iter = Game.LANG_JAPANESE;
 			}
 
 			Debug.Log ("Lang-Check - iter " + iter);
@@ -89,31 +89,31 @@ public class LangManager : MonoBehaviour {
 		// Case order differs from index order, and only the values matter. An index with no case
 		// loads no text.
 		switch (iter) {
-		case 0:
+		case Game.LANG_ENGLISH:
 			LocalizationManager.Ins.LoadLocalizedText (LocKeys.SC_LOC_EN);
 			break;
-		case 1:
+		case Game.LANG_SPANISH:
 			LocalizationManager.Ins.LoadLocalizedText (LocKeys.SC_LOC_ES);
 			break;
-		case 2:
+		case Game.LANG_PORTUGUES:
 			LocalizationManager.Ins.LoadLocalizedText (LocKeys.SC_LOC_PO);
 			break;
-		case 3:
+		case Game.LANG_FRANCAIS:
 			LocalizationManager.Ins.LoadLocalizedText (LocKeys.SC_LOC_FR);
 			break;
-		case 4:
+		case Game.LANG_DEUTSCH:
 			LocalizationManager.Ins.LoadLocalizedText (LocKeys.SC_LOC_DE);
 			break;
-		case 5:
+		case Game.LANG_CHINESE_S:
 			LocalizationManager.Ins.LoadLocalizedText (LocKeys.SC_LOC_CS);
 			break;
-		case 6:
+		case Game.LANG_CHINESE_T:
 			LocalizationManager.Ins.LoadLocalizedText (LocKeys.SC_LOC_CT);
 			break;
-		case 8:
+		case Game.LANG_KOREAN:
 			LocalizationManager.Ins.LoadLocalizedText (LocKeys.SC_LOC_KO);
 			break;
-		case 7:
+		case Game.LANG_JAPANESE:
 			LocalizationManager.Ins.LoadLocalizedText (LocKeys.SC_LOC_JP);
 			break;
 		}

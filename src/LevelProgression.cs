@@ -190,7 +190,7 @@ public class LevelProgression : MonoBehaviour {
     //SHOW MENU
     public void callMenu(){
         // Reset clears openFromMainMenu as well, so the assignment after it only restates that.
-        Game.state = 1;
+        Game.state = Game.S_MENUS;
         MainMenuManager.Ins.showGems();
         reset();
         openFromMainMenu = false;
@@ -199,7 +199,7 @@ public class LevelProgression : MonoBehaviour {
         fadeInMenu();
     }
     public void callMenuFromPause(){
-        Game.state = 1;
+        Game.state = Game.S_MENUS;
         openFromMainMenu = true;
         menu.SetActive(true);
         canvasMenu.alpha = 1;

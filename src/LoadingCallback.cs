@@ -81,15 +81,15 @@ public class LoadingCallback : MonoBehaviour {
     public string getLoadingText(int _val) {
         string _returnString = "Loading cloud data";
         switch (_val) {
-            case 0: _returnString = "Loading cloud data"; break;
-            case 1: _returnString = "Cargando datos de la nube"; break;
-            case 2: _returnString = "Carregando dados da nuvem"; break;
-            case 3: _returnString = "Chargement des données de cloud"; break;
-            case 4: _returnString = "Clouddaten laden"; break;
-            case 5: _returnString = "加载云数据"; break;
-            case 6: _returnString = "加載雲數據"; break;
-            case 8: _returnString = "클라우드 데이터로드 중"; break;
-            case 7: _returnString = "クラウドデータの読み込み"; break;
+            case Game.LANG_ENGLISH: _returnString = "Loading cloud data"; break;
+            case Game.LANG_SPANISH: _returnString = "Cargando datos de la nube"; break;
+            case Game.LANG_PORTUGUES: _returnString = "Carregando dados da nuvem"; break;
+            case Game.LANG_FRANCAIS: _returnString = "Chargement des données de cloud"; break;
+            case Game.LANG_DEUTSCH: _returnString = "Clouddaten laden"; break;
+            case Game.LANG_CHINESE_S: _returnString = "加载云数据"; break;
+            case Game.LANG_CHINESE_T: _returnString = "加載雲數據"; break;
+            case Game.LANG_KOREAN: _returnString = "클라우드 데이터로드 중"; break;
+            case Game.LANG_JAPANESE: _returnString = "クラウドデータの読み込み"; break;
             default:
                 break;
         }

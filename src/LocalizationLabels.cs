@@ -86,7 +86,7 @@ public class LocalizationLabels : MonoBehaviour {
 
 		// Index 7 is the Japanese branch below; only it swaps the logo, and setting null restores
 		// the Image's own sprite.
-		if(lngIter == 7){
+		if(lngIter == Game.LANG_JAPANESE){
 			logoImg.overrideSprite = logoJap;
 		}else{
 			logoImg.overrideSprite = null;
@@ -94,11 +94,11 @@ public class LocalizationLabels : MonoBehaviour {
 
 		// Fonts are chosen before text is set, so CJK and Korean glyphs render in a font that has
 		// them.
-		if(lngIter == 5 || lngIter == 6){ // check to change fonts for chinese
+		if(lngIter == Game.LANG_CHINESE_S || lngIter == Game.LANG_CHINESE_T){ // check to change fonts for chinese
 			setLabelFontChinese();
-		}else if(lngIter == 7){ // check to change fonts for japanese
+		}else if(lngIter == Game.LANG_JAPANESE){ // check to change fonts for japanese
 			setLabelFontJapanese();
-		}else if(lngIter == 8){
+		}else if(lngIter == Game.LANG_KOREAN){
 			setLabelFontKorean();
 		}else{
 			setLabelFont();
@@ -222,15 +222,15 @@ public class LocalizationLabels : MonoBehaviour {
 	public void checkDiffLabel(){
 		int lngIter = DataManager.Ins.getIntValue(DataManager.KEY_LANG_ITER);
 
-		if(lngIter == 5 || lngIter == 6){ // check to change fonts for chinese
+		if(lngIter == Game.LANG_CHINESE_S || lngIter == Game.LANG_CHINESE_T){ // check to change fonts for chinese
 			diffLabel.font = null;
 			diffLabel.font = chineseFont;
 			diffLabel.fontSharedMaterial = chineseMat;
-		}else if(lngIter == 7){
+		}else if(lngIter == Game.LANG_JAPANESE){
 			diffLabel.font = null;
 			diffLabel.font = japFont;
 			diffLabel.fontSharedMaterial = japMat;
-		}else if(lngIter == 8){
+		}else if(lngIter == Game.LANG_KOREAN){
 			diffLabel.font = null;
 			diffLabel.font = koreanFont;
 			diffLabel.fontSharedMaterial = koreanMat;

@@ -97,9 +97,9 @@ public class ResultScreen : MonoBehaviour {
 
 
     public void showResultScreen(string _text){
-        // Runs only during play; state 1 then marks the menu state, so a second call does nothing.
+        // Runs only during play; the menu state set here makes a second call do nothing.
         if (!Game.isIngame()){return;}
-        Game.state = 1;
+        Game.state = Game.S_MENUS;
 
         if (ServicesM.Ins.IsConnected()){
             leaderBttn.setInteractable(true);
@@ -153,7 +153,7 @@ public class ResultScreen : MonoBehaviour {
     }
     public void retryDelay() {
         
-        Game.state = 2;
+        Game.state = Game.S_INGAME;
 
         MainMenuManager.Ins.retryWizard();
         resultMenu.SetActive(false);
@@ -164,7 +164,7 @@ public class ResultScreen : MonoBehaviour {
 
 
     public void goToMainMenu() {
-        Game.state = 1;
+        Game.state = Game.S_MENUS;
 
         MainMenuManager.Ins.fadeToMainMenu();
         resultMenu.SetActive(false);

@@ -96,7 +96,7 @@ public class StoryManager : MonoBehaviour
         int vLanguIter = DataManager.Ins.getIntValue( DataManager.KEY_LANG_ITER );
 
         // Wrapping is set again on every open, so a language change between stories is picked up.
-        if ( vLanguIter == 8 ) {
+        if ( vLanguIter == Game.LANG_KOREAN ) {
             //Los ponemos en falso para que no de error de anchos
             textDown.enableWordWrapping = false;
             textUp.enableWordWrapping = false;   

@@ -104,7 +104,7 @@ public class TutorialManager : MonoBehaviour
         {
             About.Ins.howToPlayLaunched = true;
             CharacterSelection.Ins.setIterVal(0);
-            Game.c_Hero = 1;
+            Game.c_Hero = Game.H_WITCH;
             CharacterSelection.Ins.backgroundFadeIn();
 
         }

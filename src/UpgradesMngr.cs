@@ -72,7 +72,7 @@ public class UpgradesMngr : MonoBehaviour {
 
     public void showUpgradesMenu() {
 
-        Game.state = 1;
+        Game.state = Game.S_MENUS;
 
         // For levels above 5, mCost keeps the value from the last menu shown, or 0 if none was
         // shown.
@@ -122,7 +122,7 @@ public class UpgradesMngr : MonoBehaviour {
     }
 
     public void hideUpgradesMenu() {
-        Game.state = 2;
+        Game.state = Game.S_INGAME;
         SoundFX.Ins.PlayGuiSnd();
         MainMenuManager.Ins.hideGold();
         upgradesMenuCanvasGroup.DOFade(1, 0);

@@ -119,10 +119,10 @@ public class UxManager : MonoBehaviour {
 
 		ssLabel.gameObject.SetActive(true);
 
-		// Index 8 selects the clips with the _Kor suffix.
+		// Korean selects the clips with the _Kor suffix.
 		int idx = DataManager.Ins.getIntValue(DataManager.KEY_LANG_ITER);
 
-		if (idx == 8)
+		if (idx == Game.LANG_KOREAN)
 		{
 			ssLabel.GetComponent<Animator>().Play("SoulStrikeLabel_Kor");
 		}
@@ -179,7 +179,7 @@ public class UxManager : MonoBehaviour {
 
 		int idx = DataManager.Ins.getIntValue(DataManager.KEY_LANG_ITER);
 
-		if (idx == 8)
+		if (idx == Game.LANG_KOREAN)
 		{
 			bestScoreLabel.GetComponent<Animator>().Play("BestScoreLabel_Kor");
 		}
@@ -228,7 +228,7 @@ public class UxManager : MonoBehaviour {
 
 		int idx = DataManager.Ins.getIntValue(DataManager.KEY_LANG_ITER);
 
-		if (idx == 8)
+		if (idx == Game.LANG_KOREAN)
 		{
 			// c_Base 2 to 5 plays Base5 to Base8 (c_Base + 3). Any other value plays no clip.
 			switch (Game.c_Base)

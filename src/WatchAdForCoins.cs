@@ -24,8 +24,7 @@ public class WatchAdForCoins : MonoBehaviour {
 	
 
     public void onWatchAdClick() {
-        // Reward type 3 is passed to the ad manager.
-        UnityAds_M.Ins.ShowRewardedAd(3);
+        UnityAds_M.Ins.ShowRewardedAd(UnityAds_M.AD_WATCH_TO_COINS);
     }
 
     /// <summary>
