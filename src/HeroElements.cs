@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class HeroElements : MonoBehaviour
 {
-    [Header("Ring Images")]
+    [Header("Line Material")]
     public Material lineMat;
 
     [Header("Ring Images")]

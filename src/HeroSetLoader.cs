@@ -64,15 +64,12 @@ public class HeroSetLoader : MonoBehaviour
     public List<Sprite> WW_hatGolfSprites;
     public List<Sprite> WW_robeGolfSprites;
     public List<Sprite> WW_shirtGolfSprites;
-    /// <summary>
-    /// Header text repeats the Mage label although these lists belong to WW.
-    /// </summary>
-    [Header("Mage Set Silver Parts")]
+    [Header("WW Set Silver Parts")]
     public List<Sprite> WW_hatSilverSprites;
     public List<Sprite> WW_robeSilverSprites;
     public List<Sprite> WW_shirtSilverSprites;
 
-    [Header("Mage Staffs")]
+    [Header("WW Staffs")]
     public List<Sprite> WW_powerStaffSprites;
     public List<Sprite> WW_luckStaffSprites;
     public List<Sprite> WW_ssStaffSprites;
@@ -132,44 +129,44 @@ public class HeroSetLoader : MonoBehaviour
     {
         // Each list goes into its own dictionary keyed by sprite name; the order does not matter
         // because the tables are independent.
-        fillDirectory(Witch_hatSilverSprites, ref witchSilverHatDict);
-        fillDirectory(Witch_robeSilverSprites, ref witchSilverRobeDict);
-        fillDirectory(Witch_shirtSilverSprites, ref witchSilverShirtDict);
-        fillDirectory(Witch_hatGolfSprites, ref witchGoldHatDict);
-        fillDirectory(Witch_robeGolfSprites, ref witchGoldRobeDict);
-        fillDirectory(Witch_shirtGolfSprites, ref witchGoldShirtDict);
-        fillDirectory(Witch_powerStaffSprites, ref witchPowerDict);
-        fillDirectory(Witch_luckStaffSprites, ref witchLuckDict);
-        fillDirectory(Witch_ssStaffSprites, ref witchSSDict);
+        fillDictionary(Witch_hatSilverSprites, ref witchSilverHatDict);
+        fillDictionary(Witch_robeSilverSprites, ref witchSilverRobeDict);
+        fillDictionary(Witch_shirtSilverSprites, ref witchSilverShirtDict);
+        fillDictionary(Witch_hatGolfSprites, ref witchGoldHatDict);
+        fillDictionary(Witch_robeGolfSprites, ref witchGoldRobeDict);
+        fillDictionary(Witch_shirtGolfSprites, ref witchGoldShirtDict);
+        fillDictionary(Witch_powerStaffSprites, ref witchPowerDict);
+        fillDictionary(Witch_luckStaffSprites, ref witchLuckDict);
+        fillDictionary(Witch_ssStaffSprites, ref witchSSDict);
 
-        fillDirectory(Mage_hatSilverSprites, ref mageSilverHatDict);
-        fillDirectory(Mage_robeSilverSprites, ref mageSilverRobeDict);
-        fillDirectory(Mage_shirtSilverSprites, ref mageSilverShirtDict);
-        fillDirectory(Mage_hatGolfSprites, ref mageGoldHatDict);
-        fillDirectory(Mage_robeGolfSprites, ref mageGoldRobeDict);
-        fillDirectory(Mage_shirtGolfSprites, ref mageGoldShirtDict);
-        fillDirectory(Mage_powerStaffSprites, ref magePowerDict);
-        fillDirectory(Mage_luckStaffSprites, ref mageLuckDict);
-        fillDirectory(Mage_ssStaffSprites, ref mageSSDict);
+        fillDictionary(Mage_hatSilverSprites, ref mageSilverHatDict);
+        fillDictionary(Mage_robeSilverSprites, ref mageSilverRobeDict);
+        fillDictionary(Mage_shirtSilverSprites, ref mageSilverShirtDict);
+        fillDictionary(Mage_hatGolfSprites, ref mageGoldHatDict);
+        fillDictionary(Mage_robeGolfSprites, ref mageGoldRobeDict);
+        fillDictionary(Mage_shirtGolfSprites, ref mageGoldShirtDict);
+        fillDictionary(Mage_powerStaffSprites, ref magePowerDict);
+        fillDictionary(Mage_luckStaffSprites, ref mageLuckDict);
+        fillDictionary(Mage_ssStaffSprites, ref mageSSDict);
 
-        fillDirectory(Racoon_hatSilverSprites, ref racoonSilverHatDict);
-        fillDirectory(Racoon_robeSilverSprites, ref racoonSilverRobeDict);
-        fillDirectory(Racoon_shirtSilverSprites, ref racoonSilverShirtDict);
-        fillDirectory(Racoon_hatGolfSprites, ref racoonGoldHatDict);
-        fillDirectory(Racoon_robeGolfSprites, ref racoonGoldRobeDict);
-        fillDirectory(Racoon_shirtGolfSprites, ref racoonGoldShirtDict);
-        fillDirectory(Racoon_powerStaffSprites, ref racoonPowerDict);
-        fillDirectory(Racoon_luckStaffSprites, ref racoonLuckDict);
-        fillDirectory(Racoon_ssStaffSprites, ref racoonSSDict);
-        fillDirectory(WW_hatSilverSprites, ref wwSilverHatDict);
-        fillDirectory(WW_robeSilverSprites, ref wwSilverRobeDict);
-        fillDirectory(WW_shirtSilverSprites, ref wwSilverShirtDict);
-        fillDirectory(WW_hatGolfSprites, ref wwGoldHatDict);
-        fillDirectory(WW_robeGolfSprites, ref wwGoldRobeDict);
-        fillDirectory(WW_shirtGolfSprites, ref wwGoldShirtDict);
-        fillDirectory(WW_powerStaffSprites, ref wwPowerDict);
-        fillDirectory(WW_luckStaffSprites, ref wwLuckDict);
-        fillDirectory(WW_ssStaffSprites, ref wwSSDict);
+        fillDictionary(Racoon_hatSilverSprites, ref racoonSilverHatDict);
+        fillDictionary(Racoon_robeSilverSprites, ref racoonSilverRobeDict);
+        fillDictionary(Racoon_shirtSilverSprites, ref racoonSilverShirtDict);
+        fillDictionary(Racoon_hatGolfSprites, ref racoonGoldHatDict);
+        fillDictionary(Racoon_robeGolfSprites, ref racoonGoldRobeDict);
+        fillDictionary(Racoon_shirtGolfSprites, ref racoonGoldShirtDict);
+        fillDictionary(Racoon_powerStaffSprites, ref racoonPowerDict);
+        fillDictionary(Racoon_luckStaffSprites, ref racoonLuckDict);
+        fillDictionary(Racoon_ssStaffSprites, ref racoonSSDict);
+        fillDictionary(WW_hatSilverSprites, ref wwSilverHatDict);
+        fillDictionary(WW_robeSilverSprites, ref wwSilverRobeDict);
+        fillDictionary(WW_shirtSilverSprites, ref wwSilverShirtDict);
+        fillDictionary(WW_hatGolfSprites, ref wwGoldHatDict);
+        fillDictionary(WW_robeGolfSprites, ref wwGoldRobeDict);
+        fillDictionary(WW_shirtGolfSprites, ref wwGoldShirtDict);
+        fillDictionary(WW_powerStaffSprites, ref wwPowerDict);
+        fillDictionary(WW_luckStaffSprites, ref wwLuckDict);
+        fillDictionary(WW_ssStaffSprites, ref wwSSDict);
     }
 
     /// <summary>
@@ -266,7 +263,7 @@ public class HeroSetLoader : MonoBehaviour
     /// name the first sprite is kept and later ones are only logged. An empty list leaves an empty
     /// dictionary, and a null list throws.
     /// </summary>
-    public void fillDirectory(List<Sprite> _spriteList, ref Dictionary<string, Sprite> _dict)
+    public void fillDictionary(List<Sprite> _spriteList, ref Dictionary<string, Sprite> _dict)
     {
 
         if (_dict == null)

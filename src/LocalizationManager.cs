@@ -53,9 +53,9 @@ public class LocalizationManager : MonoBehaviour {
             yield break;
         }
 
-        filePath = www.text;
+        string dataAsJson = www.text;
         www.Dispose();
-        parseData(filePath);
+        parseData(dataAsJson);
 		isReady = true;
 		LocalizationLabels.Ins.setLabelsText();
 	}
@@ -71,8 +71,7 @@ public class LocalizationManager : MonoBehaviour {
 	}
 
 	public void parseData(string _data){
-		string dataAsJson = _data;
-        LocalizationData loadedData = JsonUtility.FromJson<LocalizationData>(dataAsJson);
+        LocalizationData loadedData = JsonUtility.FromJson<LocalizationData>(_data);
 
 		for(int i = 0; i < loadedData.items.Length; i++){
 			// Dictionary.Add throws on a duplicate key, so each key may appear only once per file.

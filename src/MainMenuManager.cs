@@ -86,7 +86,7 @@ public class MainMenuManager : MonoBehaviour {
 	public TMPro.TextMeshProUGUI goldTransformTitle;
 	public GameObject goldTransformMenu;
 
-	private Google.SmartLock.ICredential currrentCredential;
+	private Google.SmartLock.ICredential currentCredential;
 
 	void Awake()
 	{
@@ -292,10 +292,10 @@ public class MainMenuManager : MonoBehaviour {
 
 		InitAppodeal();
 
-		// currrentCredential is never assigned in this class, so a null one is not passed to the save.
-		if(currrentCredential != null)
+		// currentCredential is never assigned in this class, so a null one is not passed to the save.
+		if(currentCredential != null)
 		{
-			SmartLockCredentials.Instance.Save(currrentCredential, (status, credential) => {
+			SmartLockCredentials.Instance.Save(currentCredential, (status, credential) => {
 	         	Debug.Log($"Got Status: {status}: {credential}");
 	     	});
 		}

@@ -241,39 +241,39 @@ public class ResultScreen : MonoBehaviour {
     /// Called with the captured screen image; builds the score text and opens the chosen share
     /// view.
     /// </summary>
-    public void doShare(Texture2D _text){
+    public void doShare(Texture2D _texture){
         blackPanel.SetActive(true);
         menuCanvasGroup.alpha = 1;
         waterMark.SetActive(false);
 
         string _initText = LocalizationManager.Ins.GetLocalizedValue(LocKeys.SHARE_TEXT);
         // SHARE_TEXT must contain a {0} placeholder to receive the score.
-        string _score = String.Format(_initText, LevelManager.Ins.mScore);
-        _score = _score + " " + LocKeys.SHARE_LINK;
-        Debug_M.Log("SHARE > " + _score);
+        string _shareText = String.Format(_initText, LevelManager.Ins.mScore);
+        _shareText = _shareText + " " + LocKeys.SHARE_LINK;
+        Debug_M.Log("SHARE > " + _shareText);
 
         if (c_shareType == facebookType) {
             shareStarted = true;
 
             FBShareComposer _composer = new FBShareComposer();
-            _composer.Text = _score;
-            _composer.AttachImage(_text);
+            _composer.Text = _shareText;
+            _composer.AttachImage(_texture);
 
             NPBinding.Sharing.ShowView(_composer, FinishedSharing);
         } else if (c_shareType == twitterType) {
             shareStarted = true;
 
             TwitterShareComposer _composer = new TwitterShareComposer();
-            _composer.Text = _score;
-            _composer.AttachImage(_text);
+            _composer.Text = _shareText;
+            _composer.AttachImage(_texture);
             NPBinding.Sharing.ShowView(_composer, FinishedSharing);
         } else if (c_shareType == shareType) {
             shareStarted = true;
 
             SocialShareSheet _composer = new SocialShareSheet();
-            _composer.Text = _score;
+            _composer.Text = _shareText;
             _composer.URL = LocKeys.SHARE_LINK;
-            _composer.AttachImage(_text);
+            _composer.AttachImage(_texture);
             NPBinding.UI.SetPopoverPointAtLastTouchPosition();
             NPBinding.Sharing.ShowView(_composer, FinishedSharing);
         }

@@ -19,7 +19,7 @@ public class ServicesM : MonoBehaviour
 	/// Runs when the leaderboard view closes; the error string is ignored and only a log line is
 	/// written.
 	/// </summary>
-	static GameServices.GameServiceViewClosed cd = ( string _error ) => {
+	static GameServices.GameServiceViewClosed leaderboardViewClosed = ( string _error ) => {
 		UnityEngine.Debug.Log( "Leaderboard view dismissed." );
 	};
 	
@@ -125,6 +125,6 @@ public class ServicesM : MonoBehaviour
 	
 	public void ShowLeaders()
 	{
-		NPBinding.GameServices.ShowLeaderboardUIWithGlobalID( string.Empty, eLeaderboardTimeScope.ALL_TIME, cd );
+		NPBinding.GameServices.ShowLeaderboardUIWithGlobalID( string.Empty, eLeaderboardTimeScope.ALL_TIME, leaderboardViewClosed );
 	}
 }

@@ -24,13 +24,13 @@ public class SetAdmin : MonoBehaviour
         setPartsList();
         string unlockCode = "100";
         string silverPart = string.Empty;
-        string goldSpart = string.Empty;
+        string goldPart = string.Empty;
 
         for(int i = 0; i < setListAnim.Count; i++)
         {
             unlockCode = DataManager.Ins.getString(Game.getHeroId() + Game.getSetElementId(i + 1));
             silverPart = Game.getSetPartId(i + 1);
-            goldSpart = Game.getSetPartId(i + 5);
+            goldPart = Game.getSetPartId(i + 5);
 
             if(unlockCode == "010")
             {
@@ -39,7 +39,7 @@ public class SetAdmin : MonoBehaviour
             }
             if(unlockCode == "001")
             {
-                setListPart[i].setPartName(Game.getHeroId() + "_" + goldSpart);
+                setListPart[i].setPartName(Game.getHeroId() + "_" + goldPart);
                 continue;
             }
 

@@ -120,10 +120,10 @@ public class TutorialManager : MonoBehaviour
     /// </summary>
     public bool canShowGestureTuto() 
     {
-        int valu = DataManager.Ins.getIntValue(DataManager.KEY_GES_TUTO_VIEWED);
+        int viewed = DataManager.Ins.getIntValue(DataManager.KEY_GES_TUTO_VIEWED);
 
 
-        if (valu == 0 && DataManager.Ins.isTutoActive() && Game.c_Level == 1)
+        if (viewed == 0 && DataManager.Ins.isTutoActive() && Game.c_Level == 1)
         {
             return true;
         }
@@ -135,10 +135,10 @@ public class TutorialManager : MonoBehaviour
 
     public bool canShowSsTuto() 
     {
-        int valu = DataManager.Ins.getIntValue(DataManager.KEY_SS_TUTO_VIEWED);
+        int viewed = DataManager.Ins.getIntValue(DataManager.KEY_SS_TUTO_VIEWED);
 
 
-        if (valu == 0 && DataManager.Ins.isTutoActive() && Game.c_Level == 1)
+        if (viewed == 0 && DataManager.Ins.isTutoActive() && Game.c_Level == 1)
         {
             return true;
         }
@@ -150,10 +150,10 @@ public class TutorialManager : MonoBehaviour
 
     public bool canShowDefenceTuto()
     {
-        int valu = DataManager.Ins.getIntValue(DataManager.KEY_DEFENCE_TUTO_VIEWED);
+        int viewed = DataManager.Ins.getIntValue(DataManager.KEY_DEFENCE_TUTO_VIEWED);
 
 
-        if (valu == 0 && DataManager.Ins.isTutoActive() && Game.c_Level == 1)
+        if (viewed == 0 && DataManager.Ins.isTutoActive() && Game.c_Level == 1)
         {
             return true;
         }

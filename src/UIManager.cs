@@ -27,7 +27,7 @@ public class UIManager : MonoBehaviour
 
         if (isBlocked) {
             if (Time.time > lastBlockTime + blockTime) {
-                stopBlockEventSyste();
+                stopBlockEventSystem();
             }
         
         }
@@ -43,7 +43,7 @@ public class UIManager : MonoBehaviour
         isBlocked = true;
     }
 
-    public void stopBlockEventSyste()
+    public void stopBlockEventSystem()
     {
         eventSystem.SetActive(true);
         isBlocked = false;

@@ -35,7 +35,7 @@ public class UnityAds_M : MonoBehaviour
 
     //INTERSTITIAL 
 
-    public static int iterstitialShowCount = 0;
+    public static int interstitialShowCount = 0;
     public static int countToInterstitial;
 
     public bool isInterstitialLoaded;
@@ -117,7 +117,7 @@ public class UnityAds_M : MonoBehaviour
         {
 
             ShowRewardedAd(0);
-            iterstitialShowCount = 0;
+            interstitialShowCount = 0;
 
         }
         else if (canShowInterstitial())
@@ -139,7 +139,7 @@ public class UnityAds_M : MonoBehaviour
             // Resets the level counter even when the load flag is set but IsLoaded returns false
             // and nothing is shown.
             DataManager.Ins.saveIntValue(DataManager.INTERSTITIALS_TO_COUNTER, 0);
-            iterstitialShowCount++;
+            interstitialShowCount++;
         }
         else {
             checkIfGoingToMainMenu();
@@ -164,7 +164,7 @@ public class UnityAds_M : MonoBehaviour
 
     public bool canShowVideo() {
 
-        if (iterstitialShowCount >= GeneralData.TIMES_TO_SHOW_VIDEO)
+        if (interstitialShowCount >= GeneralData.TIMES_TO_SHOW_VIDEO)
         {
             return true;
         }

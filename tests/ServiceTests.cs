@@ -303,7 +303,7 @@ public class ServiceTests : ServiceTest
 		ads.showInterstitial();
 		Assert.Equal(GeneralData.TIMES_TO_SHOW_VIDEO, InterstitialAd.InterstitialsShown);
 		Assert.Equal(1, Advertisement.RewardedVideosShown);
-		Assert.Equal(0, UnityAds_M.iterstitialShowCount);
+		Assert.Equal(0, UnityAds_M.interstitialShowCount);
 		Assert.Equal(0, DataManager.Ins.getGems());
 		NoErrors();
 	}
