@@ -335,7 +335,7 @@ public class Character : MonoBehaviour
         }
         // Linear walk whose length depends on SS being active (0.4 s against 0.8 s); arrival
         // starts the round.
-        movementTween = transform.DOMove(figthPos.position, speed).SetEase(Ease.Linear).OnComplete(startRound); ;
+        movementTween = transform.DOMove(figthPos.position, speed).SetEase(Ease.Linear).OnComplete(startRound);
     }
 
     public void startRound()

@@ -191,18 +191,18 @@ public class DataManager : MonoBehaviour {
 
 		cloudSaveKeyList = new List<string> ();
 
-		cloudSaveKeyList.Add ("SilverHat");
-		cloudSaveKeyList.Add ("SilverRobe");
-		cloudSaveKeyList.Add ("SilverShirt");
-		cloudSaveKeyList.Add ("GoldHat");
-		cloudSaveKeyList.Add ("GoldRobe");
-		cloudSaveKeyList.Add ("GoldShirt");
+		cloudSaveKeyList.Add (Game.KEY_SILVER_HAT);
+		cloudSaveKeyList.Add (Game.KEY_SILVER_ROBE);
+		cloudSaveKeyList.Add (Game.KEY_SILVER_SHIRT);
+		cloudSaveKeyList.Add (Game.KEY_GOLD_HAT);
+		cloudSaveKeyList.Add (Game.KEY_GOLD_ROBE);
+		cloudSaveKeyList.Add (Game.KEY_GOLD_SHIRT);
 		cloudSaveKeyList.Add (STAGE_JUMP_2);
 		cloudSaveKeyList.Add (STAGE_JUMP_3);
 		cloudSaveKeyList.Add (STAGE_JUMP_4);
-		cloudSaveKeyList.Add ("Staff Luck");
-		cloudSaveKeyList.Add ("Staff Power");
-		cloudSaveKeyList.Add ("Staff SS");
+		cloudSaveKeyList.Add (Game.KEY_STAFF_LUCK);
+		cloudSaveKeyList.Add (Game.KEY_STAFF_POWER);
+		cloudSaveKeyList.Add (Game.KEY_STAFF_SS);
 
 		for (int i = 1; i < 5; i++) {
 			string hero = Game.getHeroId (i);
@@ -223,7 +223,6 @@ public class DataManager : MonoBehaviour {
 
 		cloudSaveDictionary.Add (UNLOCK_NOTIF_BLOCK, 0);
 
-		createCloudSaveString ();
 		createCloudSaveString ();
 
 	} // initCloudSaveString

@@ -38,7 +38,7 @@ public class EnemyPool : MonoBehaviour
 
 	public void generateEnemies()
 	{
-		Ins.levelEnemiesList.Clear();
+		levelEnemiesList.Clear();
 
 		// Always five enemies per level, indices into the current enList.
 		for (int i = 0; i < 5; i++) 

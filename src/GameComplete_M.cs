@@ -34,10 +34,9 @@ public class GameComplete_M : MonoBehaviour {
 	public static int gameCompletedAmount;
 	public void increaseGameCompleteTimes()
 	{
-		string hero = Game.getHeroId ();
 		// The hero id is prefixed to the key, so each hero keeps its own count; setStar reads the
 		// same key.
-		string key = hero + DataManager.GAME_COMPLETED_TIMES;
+		string key = Game.getHeroId () + DataManager.GAME_COMPLETED_TIMES;
 
 		int retVal = DataManager.Ins.getIntValue (key);
 		retVal++;
@@ -120,8 +119,7 @@ public class GameComplete_M : MonoBehaviour {
 
 	public void setStar()
 	{
-		string hero = Game.getHeroId ();
-		string key = hero + DataManager.GAME_COMPLETED_TIMES;
+		string key = Game.getHeroId () + DataManager.GAME_COMPLETED_TIMES;
 
 		int retVal = DataManager.Ins.getIntValue (key);
 

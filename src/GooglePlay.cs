@@ -20,7 +20,7 @@ public class GooglePlay : MonoBehaviour {
  /// itself.
  /// </summary>
  private string GameDataToString(){Debug_M.Log("Google Play - GameDataToString");
- string tempData = DataManager.Ins.getCloudSaveString();return tempData;}  private void StringToGameData(string localData){DataManager.Ins.updateLocalWithClousdString(localData);}
+ return DataManager.Ins.getCloudSaveString();}  private void StringToGameData(string localData){DataManager.Ins.updateLocalWithClousdString(localData);}
  /// <summary>
  /// Loads from the local PlayerPrefs copy under SAVE_NAME. If the key is absent, GetString returns
  /// an empty string.

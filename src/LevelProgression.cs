@@ -189,11 +189,9 @@ public class LevelProgression : MonoBehaviour {
 
     //SHOW MENU
     public void callMenu(){
-        // Reset clears openFromMainMenu as well, so the assignment after it only restates that.
         Game.state = Game.S_MENUS;
         MainMenuManager.Ins.showGems();
         reset();
-        openFromMainMenu = false;
         menu.SetActive(true);
         setUpPopup();
         fadeInMenu();

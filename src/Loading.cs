@@ -15,7 +15,7 @@ public class Loading : MonoBehaviour
     {
         // Loads "Game" in single mode, so this loading scene is unloaded once the switch
         // completes.
-        AsyncOperation async = SceneManager.LoadSceneAsync("Game");
+        AsyncOperation async = SceneManager.LoadSceneAsync(Game.S_GAME);
         // Yields one frame per check until the load finishes.
         while (!async.isDone)
         {

@@ -228,8 +228,7 @@ public class MainMenuManager : MonoBehaviour {
 		// While the loot counter animates, the gem label is left alone so the running count is not
 		// overwritten every frame.
 		if(LootManager.Ins.isIncrementingGold) return;
-		string newGemMsg =  (DataManager.Ins.getIntValue(DataManager.Ins.gemKey)).ToString();
-		currGemText.SetText(newGemMsg);
+		currGemText.SetText(DataManager.Ins.getIntValue(DataManager.Ins.gemKey).ToString());
 	}
 
 	public void setGoldLabelSprite()
@@ -366,42 +365,41 @@ public class MainMenuManager : MonoBehaviour {
 		// The entrance or bobbing tween is killed before a new one starts, so two tweens never
 		// drive the logo at once.
 		logoTween.Kill(false);
-		logoTween = logoTitle.DOMove(logoTweenPos, 0.5f, false).SetLoops(-1,LoopType.Yoyo).SetEase(Ease.Linear);;
+		logoTween = logoTitle.DOMove(logoTweenPos, 0.5f, false).SetLoops(-1,LoopType.Yoyo).SetEase(Ease.Linear);
 	}
 
 
 	public void playAnim(float _time)
 	{
-		float time = _time;
 		// Killing the bob first keeps it from fighting the slide off screen.
 		logoTween.Kill(false);
 		Vector3 finalPos;
 
 		finalPos = logoTitle.position;
 		finalPos.y = finalPos.y+5;
-		logoTitle.DOMove(finalPos, time, false).SetEase(Ease.Linear);
+		logoTitle.DOMove(finalPos, _time, false).SetEase(Ease.Linear);
 
 		finalPos = playBtns.position;
 		finalPos.y = finalPos.y-5;
-		playBtns.DOMove(finalPos, time, false).SetEase(Ease.Linear);
+		playBtns.DOMove(finalPos, _time, false).SetEase(Ease.Linear);
 
 		finalPos = goldImage.position;
 		finalPos.x += 5;
-		goldImage.DOMove(finalPos, time, false).SetEase(Ease.Linear);
+		goldImage.DOMove(finalPos, _time, false).SetEase(Ease.Linear);
 
 		finalPos = tutorialImg.position;
 		finalPos.x -= 5;
-		tutorialImg.DOMove(finalPos, time, false).SetEase(Ease.Linear);
+		tutorialImg.DOMove(finalPos, _time, false).SetEase(Ease.Linear);
 
 		finalPos = settingsImg.position;
 		finalPos.x += 5;
-		settingsImg.DOMove(finalPos, time, false).SetEase(Ease.Linear);
+		settingsImg.DOMove(finalPos, _time, false).SetEase(Ease.Linear);
 
 		finalPos = googlePlayImg.position;
 		finalPos.x += 5;
-		googlePlayImg.DOMove(finalPos, time, false).SetEase(Ease.Linear);
+		googlePlayImg.DOMove(finalPos, _time, false).SetEase(Ease.Linear);
 
-		chooseButtons.DOFade(0,time);
+		chooseButtons.DOFade(0,_time);
 
 		// playAnim(0) is used for a level jump, which places the camera itself, so the delayed
 		// centerCam is only for the animated start.
@@ -753,7 +751,7 @@ public class MainMenuManager : MonoBehaviour {
 		DataManager.Ins.saveIntValue(DataManager.GOLD_TRANSFORMED, 1);
 		int goldAmount = DataManager.Ins.getIntValue(DataManager.Ins.goldKey);
 		// A third of the gold, rounded: 10 gold gives 3 gems and 2 gold gives 1.
-		int gemAmount = (int)(Mathf.Round((goldAmount / 3f)));
+		int gemAmount = (int)Mathf.Round(goldAmount / 3f);
 		DataManager.Ins.saveGems(gemAmount);
 		// Gold is stored as -1 and not 0; the check above treats any value at or below 0 as having
 		// nothing to convert.

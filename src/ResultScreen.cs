@@ -127,10 +127,8 @@ public class ResultScreen : MonoBehaviour {
         BestScore.Ins.checkBestScore();
 
 
-        int _bestScore = LevelManager.Ins.mScore;
-        scoreNum.SetText(_bestScore.ToString());
-        int _bestNum = PlayerPrefs.GetInt(DataManager.Ins.bestScoreKey);
-        bestNum.SetText(_bestNum.ToString());
+        scoreNum.SetText(LevelManager.Ins.mScore.ToString());
+        bestNum.SetText(PlayerPrefs.GetInt(DataManager.Ins.bestScoreKey).ToString());
         levelGems.SetText(GemsManager.Ins.LevelGemsToGive.ToString());
 
         DataManager.Ins.saveIntValue(DataManager.Ins.playedOnce, 1);

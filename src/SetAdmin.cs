@@ -22,9 +22,9 @@ public class SetAdmin : MonoBehaviour
     public void checkSet()
     {
         setPartsList();
-        string unlockCode = "100";
-        string silverPart = string.Empty;
-        string goldPart = string.Empty;
+        string unlockCode;
+        string silverPart;
+        string goldPart;
 
         for(int i = 0; i < setListAnim.Count; i++)
         {
@@ -32,12 +32,12 @@ public class SetAdmin : MonoBehaviour
             silverPart = Game.getSetPartId(i + 1);
             goldPart = Game.getSetPartId(i + 5);
 
-            if(unlockCode == "010")
+            if(unlockCode == Game.SILVER_PART_VAL)
             {
                 setListPart[i].setPartName(Game.getHeroId() + "_" + silverPart);
                 continue;
             }
-            if(unlockCode == "001")
+            if(unlockCode == Game.GOLD_PART_VAL)
             {
                 setListPart[i].setPartName(Game.getHeroId() + "_" + goldPart);
                 continue;
@@ -100,7 +100,7 @@ public class SetAdmin : MonoBehaviour
         {
             unlockCode = DataManager.Ins.getString(Game.getHeroId() + Game.getSetElementId(i + 1));
 
-            if(unlockCode != "010" && unlockCode != "001")
+            if(unlockCode != Game.SILVER_PART_VAL && unlockCode != Game.GOLD_PART_VAL)
             {
                 continue;
             }
@@ -125,7 +125,7 @@ public class SetAdmin : MonoBehaviour
         {
             unlockCode = DataManager.Ins.getString(Game.getHeroId() + Game.getSetElementId(i + 1));
 
-            if(unlockCode != "001")
+            if(unlockCode != Game.GOLD_PART_VAL)
             {
                 continue;
             }

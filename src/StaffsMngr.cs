@@ -14,14 +14,13 @@ public class StaffsMngr : MonoBehaviour
 	{
 		// The stored value has one character per staff: "100" luck, "010" ss, "001" power.
 		// Anything else, including nothing stored, hides the staff part.
-		string vStaff = "000";
-		vStaff = DataManager.Ins.getString( Game.getHeroId() + "Current Staff" ); // P1Current Staff|P2Current Staff
+		string vStaff = DataManager.Ins.getString( Game.getHeroId() + Game.KEY_CURRENT_STAFF ); // P1Current Staff|P2Current Staff
 
-		if ( vStaff == "100" ) {
+		if ( vStaff == Game.STAFF_LUCK_VAL ) {
 			staffPart.setPartName( cChar_LuckStaff );
-		} else if ( vStaff == "010" ) {
+		} else if ( vStaff == Game.STAFF_SS_VAL ) {
 			staffPart.setPartName( cChar_ssStaff );
-		} else if ( vStaff == "001" ) {
+		} else if ( vStaff == Game.STAFF_POWER_VAL ) {
 			staffPart.setPartName( cChar_powerStaff );
 		} else {
 			staffPart.deactivatePart();
@@ -30,8 +29,7 @@ public class StaffsMngr : MonoBehaviour
 	
 	public bool haveStaff( string _val )
 	{
-		string vStaff = "000";
-		vStaff = DataManager.Ins.getString( Game.getHeroId() + "Current Staff" ); // P1Current Staff|P2Current Staff
+		string vStaff = DataManager.Ins.getString( Game.getHeroId() + Game.KEY_CURRENT_STAFF ); // P1Current Staff|P2Current Staff
 		
 		// Exact string match against the same per-hero key that checkStaff reads.
 		if ( vStaff == _val ) {

@@ -346,7 +346,7 @@ public class TutorialManager : MonoBehaviour
         // Only line A's fade schedules the replay, so the loop continues once per cycle.
         lineATween = lineA.DOFade(0, fadeSpeed).OnComplete(replayHideGestureTuto);
         lineBTween = lineB.DOFade(0, fadeSpeed);
-        handTween = handTween = hand.DOFade(0, fadeSpeed);
+        handTween = hand.DOFade(0, fadeSpeed);
 
         if (Defence_M.Ins.isDefending) {
             for (int i = 0; i < Defence_M.Ins.numLabelList.Count; i++)

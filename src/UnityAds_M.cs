@@ -292,7 +292,6 @@ public class UnityAds_M : MonoBehaviour
         // been changed.
         if (Advertisement.IsReady("rewardedVideo"))
         {
-            adType = _type;
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show("rewardedVideo", options);
         }

@@ -131,9 +131,6 @@ public class UxManager : MonoBehaviour {
 			ssLabel.GetComponent<Animator>().Play("SoulStrikeLabel");
 		}
 
-		Vector3 endPos = ssEndPos.position;
-		endPos.y = -231f;
-
 		// On arrival it flashes, shakes the camera and plays a sound, then exits left 1 s later.
 		ssLabelTween = ssLabel.DOMove(ssEndPos.position, .5f)
 		.SetEase(Ease.Linear).OnComplete(ssLabelWaitToExit);
