@@ -50,7 +50,7 @@ public class LevelProgression : MonoBehaviour {
     [Header("Play Button")]
     public UnityEngine.UI.Image playButtonImg;
     /// <summary>
-    /// Unused by the shown code; the blink below relies only on lastHitTime and hitTime.
+    /// Unused; the blink below relies only on lastHitTime and hitTime.
     /// </summary>
     bool isHitted;
     bool playButtonImgOn = true;

@@ -4,8 +4,8 @@ using VoxelBusters.NativePlugins.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 2 language, 3 settings, 4 hero choice, 11 pause, 12 story, 20 menu prompts, and the
-/// language rule of job 1.
+/// The menus: language, settings, hero choice, pause, story, the menu prompts, and the language
+/// taken at the start.
 /// </summary>
 public class MenuTests : GameTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10 (the result screen and its chest) and 19 (share and invite).
+/// The result screen and its chest, share and invite.
 /// </summary>
 public class ResultTests : ServiceTest
 {

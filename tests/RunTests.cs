@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 5: a run through the first stage's monsters.
+/// A run through the first stage's monsters.
 /// </summary>
 public class RunTests : GameTest
 {

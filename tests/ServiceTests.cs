@@ -41,7 +41,7 @@ public abstract class ServiceTest : GameTest
 }
 
 /// <summary>
-/// Jobs 9 (continue), 17 (games service), 18 (cloud save) and 21 (ads).
+/// The continue popup, the games service, the cloud save and the ads.
 /// </summary>
 public class ServiceTests : ServiceTest
 {

@@ -4,7 +4,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// Job 14: the unlockables shop.
+/// The unlockables shop.
 /// </summary>
 public class ShopTests : GameTest
 {
@@ -117,7 +117,7 @@ public class ShopTests : GameTest
 }
 
 /// <summary>
-/// Job 15: the gem store, the paid offers and the gems-to-gold swap.
+/// The gem store, the paid offers and the gems-to-gold swap.
 /// </summary>
 public class GemStoreTests : GameTest
 {
@@ -225,7 +225,7 @@ public class GemStoreTests : GameTest
 }
 
 /// <summary>
-/// Job 16: the stage-jump banner.
+/// The stage-jump banner.
 /// </summary>
 public class StageJumpTests : GameTest
 {

@@ -3,9 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 6: the stages, from the boss through the upgrades to the next base, and the game complete;
-/// job 7: the defence in a boss fight and the tap-to-revive bar; job 8: the soul strike; job 13:
-/// the tutorials of how to play.
+/// The stages, from the boss through the upgrades to the next base, and the game complete; the
+/// defence in a boss fight and the tap-to-revive bar; the soul strike; the tutorials of how to play.
 /// </summary>
 public class StageTests : GameTest
 {

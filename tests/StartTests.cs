@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 1: the start.
+/// The start.
 /// </summary>
 public class StartTests : GameTest
 {
