@@ -37,8 +37,8 @@ public class Vertex : MonoBehaviour {
     {
         // The guards run in order: touch inside the circle, draw area not blocked, dark area not
         // shown. Only then do the tutorial check and the draw start.
-        if (!isValidTouch()) return;
         // Invalid touch
+        if (!isValidTouch()) return;
         if (LevelManager.Ins.blockDrawArea)
             return;
         if (RingMngr.Ins.darkArea.activeInHierarchy)
@@ -55,8 +55,8 @@ public class Vertex : MonoBehaviour {
 
     public void checkDrag()
     {
-        if (!isValidTouch()) return;
         // Invalid touch
+        if (!isValidTouch()) return;
         mEnterEventActivated = false;
         if (LevelManager.Ins.blockDrawArea)
             return;  
